@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DeactiveObject : MonoBehaviour 
+{
+	public GameObject target;
+	
+	void OnBecameInvisible() 
+	{
+		target.SetActive(false);
+	}
+	
+}

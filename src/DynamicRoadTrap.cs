@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class DynamicRoadTrap {
+	public int length;
+	public int curIndex;
+	public Transform[] trans;
+	public RoadTrapCoinGenerator[] coinGenerator;
+	
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+
+/// <summary>
+/// No members.
+/// </summary>
+public class EditorTool : MonoBehaviour
+{
+
+
+}
