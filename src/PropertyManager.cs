@@ -72,11 +72,6 @@ public class PropertyManager : MonoBehaviour
 		AudioManager.Instance.Play("Cheers");
 	}
 	
-	public virtual void Share()
-	{
-		levelManager.Share_Property();
-	}
-	
 	public virtual void UpdateLanguage()
 	{
 		int level = Database.Instance.propertyLevel;

@@ -69,7 +69,7 @@ public class UIPlayTween : MonoBehaviour
 	void OnClick()
 	{
 		if (!enabled) return;
-		Debug.Log("play " + name);
+		if (playDirection >= 0) Debug.Log("play " + name);
 		if (tweenTarget == null) return;
 		tweenTarget.SetActive(false);
 		if (playDirection >= 0) tweenTarget.SetActive(true);

@@ -102,7 +102,7 @@ namespace UnityEngine
 			foreach (GameObject go in roots.ToArray()) Refresh(go);
 		}
 
-		internal static IEnumerable<GameObject> ActiveObjects()
+		public static IEnumerable<GameObject> ActiveObjects()
 		{
 			foreach (GameObject root in roots.ToArray())
 				foreach (GameObject go in Walk(root))
@@ -322,7 +322,7 @@ namespace UnityEngine
 				for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
 				return copy;
 			}
-			if (v.GetType().IsSerializable && !(v is Delegate) && v.GetType().Namespace != "System.Collections.Generic")
+			if (Attribute.IsDefined(v.GetType(), typeof(SerializableAttribute)) && !(v is Delegate) && v.GetType().Namespace != "System.Collections.Generic")
 			{
 				object copy = memberwiseClone.Invoke(v, null);
 				RemapFields(copy, map, typeof(object));

@@ -243,8 +243,13 @@ namespace UnityEngine
 			set { SetParent(value); }
 		}
 
-		public void SetParent(Transform newParent)
+		public void SetParent(Transform newParent) { SetParent(newParent, true); }
+
+		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
+			Vector3 local = localPosition;
+			Quaternion localRot = localRotation;
+			Vector3 localSize = localScale;
 			Vector3 pos = position;
 			Quaternion rot = rotation;
 			Vector3 scale = lossyScale;
@@ -257,6 +262,7 @@ namespace UnityEngine
 			rotation = rot;
 			Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
 			localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
+			if (!worldPositionStays) { localPosition = local; localRotation = localRot; localScale = localSize; }
 			Host.Refresh(gameObject);
 		}
 
