@@ -271,6 +271,8 @@ public static class RouteScene
 		unblock.state = true;
 		unblock.escapeKeys = new[] { pauseKey };
 		Button(h.hud_RewardVideo_Time, levelManagerObj, "Show_RewardedVideo").stringData = "Time";
+		Btn(gameHud.transform, "SpeedUp1", "InitSpeedUpLevel1");
+		Btn(gameHud.transform, "SpeedUp2", "InitSpeedUpLevel2");
 
 		// Settings.
 		GUI_SettingMenu settings = gui.SettingMenu = new GUI_SettingMenu();

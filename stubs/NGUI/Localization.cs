@@ -23,8 +23,8 @@ public static class Localization
 		}
 	}
 
-	/// <summary>Forgets the remembered language, so it is read again from the saved preferences.</summary>
-	public static void Reload() { current = null; }
+	/// <summary>Forgets the remembered language and components, for a fresh start in the same process.</summary>
+	public static void Reload() { current = null; localizers.Clear(); }
 
 	public static string Get(string key)
 	{
