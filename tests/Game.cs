@@ -26,6 +26,7 @@ public class Game : IDisposable
 		Wait(startSeconds);
 	}
 
+	public const string Card = "UI/MainMenu/orderGroup/ordersPortraitGroup/RandomCard";
 	public const string NoTutorials = "int\tTutorWelcome\t1\nint\tTutorOrderMenu\t1\nint\tTutorBoosterMenu\t1\nint\tTutorControl\t1\nint\tTutorIGHUD\t1\nint\tTutorRush\t1\nstring\tNewVersion_VR\t1\n";
 
 	public static LevelManager LM { get { return (LevelManager)GameObject.Find("LevelManager").GetComponent(typeof(LevelManager)); } }
@@ -47,6 +48,23 @@ public class Game : IDisposable
 		Wait(0.5f);
 		if (Shown("UI/Popups/TutorBoosterMenu")) Click("UI/Popups/TutorBoosterMenu/OK");
 		Click("UI/BoosterMenu/" + booster);
+	}
+
+	/// <summary>Refreshes the order cards (for gold) until one of the mode shows, and takes it.</summary>
+	public void StartRandom(string mode)
+	{
+		for (int tries = 0; tries < 30; tries++)
+		{
+			for (int i = 0; i < 3; i++)
+				if (Text(Card + i + "/typeLabelLocalize") == mode)
+				{
+					Click("UI/MainMenu/orderGroup/RandomCard" + i, "AcceptOrder");
+					return;
+				}
+			Do("click LevelManager AddHardCurrency 2");
+			Click("UI/MainMenu/orderGroup/RefreshButton");
+		}
+		Assert.Fail("no " + mode + " order");
 	}
 
 	/// <summary>Runs like a player: closes tutorial popups and steers around the traps ahead.</summary>

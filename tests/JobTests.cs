@@ -7,7 +7,6 @@ using static Game;
 public class JobTests
 {
 	const string Quest = "UI/MainMenu/orderGroup/ordersPortraitGroup/QuestCard/";
-	const string Card = "UI/MainMenu/orderGroup/ordersPortraitGroup/RandomCard";
 
 	[Fact]
 	public void Start_ShowsLogoMusicAndTheMenuWithOrdersChallengeAndWelcome()
@@ -83,7 +82,10 @@ public class JobTests
 			Assert.True(Shown("UI/BoosterMenu"));
 			Assert.Equal(LevelStatus.Unstarted, LM.levelStatus);
 			g.Click("UI/BoosterMenu/Cancel");
-			LM.GetOrderDetail(4, 0, 10, false, false, 1);
+		}
+		using (Game g = new Game(save: Game.NoTutorials + "int\tRecipeFinishedInfo0\t4\n"))
+		{
+			g.StartRandom("Crazy");
 			Assert.Equal(LevelStatus.Started, LM.levelStatus);
 			Assert.Equal("Crazy", Text("UI/GameHUD/hud_IGModeLabel"));
 		}

@@ -1,0 +1,153 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Game;
+
+/// <summary>The jobs of a run: road, collecting, power-ups, hurt, distance, timer, pause, revive.</summary>
+public class RunJobTests2
+{
+	static PlayerCtrl P { get { return PlayerCtrl.Instance; } }
+
+	static bool AnyActive(string poolPrefix)
+	{
+		return Host.ActiveObjects().Any(go => go.transform.parent != null && go.transform.parent.name.StartsWith(poolPrefix) && go.transform.parent.parent != null && go.transform.parent.parent.name == "Pools");
+	}
+
+	[Fact]
+	public void Road_RecyclesSegmentsAndFillsTrapsIngredientsPowerUpsAndDynamicTraps()
+	{
+		using (Game g = new Game(save: NoTutorials + "int\tDynamicRoadTrapInfo\t14\n"))
+		{
+			g.StartQuest();
+			g.Play(40);
+			float far = Enumerable.Range(0, 6).Max(i => GameObject.Find("Segment" + i).transform.position.z);
+			Assert.True(far > 500, "segments ahead: " + far);
+			Assert.True(AnyActive("Block") || AnyActive("Through"));
+			Assert.True(AnyActive("Food0_"));
+			Assert.True(AnyActive("PUs_"));
+			Assert.True(AnyActive("Dynamic"));
+		}
+	}
+
+	[Fact]
+	public void Collect_CountsFoodFillsTheBarGrowsTheBackpackAndDoubles()
+	{
+		using (Game g = new Game(save: NoTutorials))
+		{
+			g.StartQuest();
+			g.Play(20);
+			Assert.True(LM.GetTotalCollectIngredient() > 0);
+			Assert.Equal(LM.collectedFood.ToString(), Text("UI/GameHUD/hud_CollectedFoodLabel"));
+			Assert.Equal(LM.collectedIngredient / 5f, GameObject.Find("UI/GameHUD/hud_CollectFoodFill").GetComponent<UISprite>().fillAmount, 3);
+			Assert.True(P.backpackScaleTrans.localScale.x > 0.8f);
+			int before = LM.GetTotalCollectIngredient();
+			P.GetCollectObj(0);
+			Assert.Equal(before + 1, LM.GetTotalCollectIngredient());
+			P.gameObject.SendMessage("GetCoinX2");
+			P.GetCollectObj(0);
+			Assert.Equal(before + 3, LM.GetTotalCollectIngredient());
+		}
+		using (Game g = new Game(save: NoTutorials + "int\tPlayerIndex\t7\nint\tPlayerInfoArr7\t1\n"))
+		{
+			g.StartQuest();
+			g.Wait(1);
+			P.GetCollectObj(0);
+			Assert.Equal(2, LM.GetTotalCollectIngredient());
+		}
+	}
+
+	static void PickUp(Game g, PowerUPsType type)
+	{
+		PoolManager.Instance.Spawn(PoolManager.Instance.pusArr[(int)type], P.transform.position + new Vector3(0, 1, 0), false);
+		g.Wait(0.3f);
+		g.Play(0.05f);
+	}
+
+	[Fact]
+	public void PowerUps_EachWorksOneAtATimeWithTimerAndWarning()
+	{
+		using (Game g = new Game(save: NoTutorials))
+		{
+			g.StartQuest();
+			g.Play(2);
+			string time = Text("UI/GameHUD/hud_LifeTimerGroup/hud_LifeTimerLabel");
+			PickUp(g, PowerUPsType.ExtraTime);
+			Assert.Equal("+10s", Text("UI/GameHUD/hud_BonusTimeLabelObj/hud_BonusTimeLabel"));
+			PoolManager.Instance.Spawn(PoolManager.Instance.pusArr[(int)PowerUPsType.Magnet], P.transform.position + new Vector3(0, 1, 0), false);
+			g.Wait(0.3f);
+			Assert.True(Shown("UI/Popups/TutorPUs"));
+			Assert.Equal(LevelStatus.Paused, LM.levelStatus);
+			Assert.Equal("Magnet", Text("UI/Popups/TutorPUs/PUs_Name"));
+			g.Play(0.1f);
+			Assert.Equal("PUsIcon_2", GameObject.Find("UI/GameHUD/hud_Icon").GetComponent<UISprite>().spriteName);
+			Assert.True(P.magnet.activeSelf);
+			PickUp(g, PowerUPsType.Skateboard);
+			Assert.False(P.magnet.activeSelf);
+			Assert.True(P.skiboard.activeSelf);
+			g.Play(6.5f);
+			Assert.True(P.PUsWarning.activeSelf);
+			g.Play(2);
+			Assert.False(P.skiboard.activeSelf);
+			Assert.False(Shown("UI/GameHUD/hud_PUsActiveGroup"));
+			PickUp(g, PowerUPsType.CoinX2);
+			Assert.True(Shown("UI/GameHUD/hud_PUsActiveGroup"), g.Screen() + g.output);
+			PickUp(g, PowerUPsType.SuperJump);
+			Assert.True(P.shoesArr[0].activeSelf);
+			PickUp(g, PowerUPsType.Motocycle);
+			Assert.True(P.motocycle.activeSelf);
+			Assert.False(P.shoesArr[0].activeSelf);
+			PickUp(g, PowerUPsType.Fever);
+			Assert.Equal(LevelStatus.Fever, LM.levelStatus);
+			Assert.True(P.transform.position.y >= 99);
+			g.Play(16);
+			Assert.Equal(LevelStatus.Started, LM.levelStatus);
+			Assert.True(P.transform.position.y < 10);
+			PickUp(g, PowerUPsType.RandomPUs);
+			Assert.Contains("PUsIcon_", GameObject.Find("UI/GameHUD/hud_Icon").GetComponent<UISprite>().spriteName);
+		}
+	}
+
+	/// <summary>Runs without dodging until the runner is hurt; returns whether it was.</summary>
+	static bool RunIntoTrap(Game g)
+	{
+		for (int i = 0; i < 1200 && !g.output.ToString().Contains("trigger_EfxHurt"); i++) g.Play(1 / 60f, false);
+		return g.output.ToString().Contains("trigger_EfxHurt");
+	}
+
+	[Fact]
+	public void Hurt_LosesIngredientsAndBouncesYoloEndsCrazyLosesFuel()
+	{
+		using (Game g = new Game(save: NoTutorials))
+		{
+			g.StartQuest();
+			g.Wait(1.5f);
+			P.GetCollectObj(0);
+			Assert.True(RunIntoTrap(g));
+			float z = P.transform.position.z;
+			Assert.Equal(0, LM.collectedIngredient);
+			g.Wait(0.2f);
+			Assert.True(P.transform.position.z < z);
+			Assert.Equal(LevelStatus.Started, LM.levelStatus);
+		}
+		using (Game g = new Game(save: NoTutorials + "int\tTutorYOLO\t1\nint\tRecipeFinishedInfo0\t3\n"))
+		{
+			g.StartQuest();
+			Assert.True(RunIntoTrap(g));
+			g.Wait(0.1f);
+			Assert.Equal(LevelStatus.Finished, LM.levelStatus);
+			Assert.Equal("Game over", Text("UI/GameHUD/hud_FinishedLabel"));
+		}
+		using (Game g = new Game(save: NoTutorials + "int\tTutorCrazy\t1\nint\tRecipeFinishedInfo0\t4\n"))
+		{
+			g.StartRandom("Crazy");
+			Assert.Equal("100%", Text("UI/GameHUD/hud_GasBarGroup/hud_GasBarNum"));
+			Assert.True(RunIntoTrap(g));
+			Assert.Equal("25%", Text("UI/GameHUD/hud_GasBarGroup/hud_GasBarNum"));
+			g.output.GetStringBuilder().Clear();
+			g.Wait(1);
+			Assert.True(RunIntoTrap(g));
+			g.Wait(0.1f);
+			Assert.Equal(LevelStatus.Finished, LM.levelStatus);
+		}
+	}
+}
