@@ -64,7 +64,7 @@ public static class CharacterRigs
 
 	static Transform SideDetector(GameObject rig, string name, float x)
 	{
-		GameObject side = Make(name, rig.transform, x, 0, 0, Detector);
+		GameObject side = Make(name, rig.transform, x, 0, 0, RoadScene.SideDetector);
 		Box(side, new Vector3(0, 0.9f, 0), new Vector3(0.2f, 1.8f, 0.6f), true);
 		Add<SideDetector>(side).side = DetectorSide.Side;
 		return side.transform;

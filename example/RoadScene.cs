@@ -8,15 +8,16 @@ using static SceneKit;
 /// </summary>
 public static class RoadScene
 {
-	public const int Body = 8, Coin = 9, Collect = 10, Detector = 11, Trap = 12, Pickup = 13;
+	public const int Body = 8, Coin = 9, Collect = 10, Detector = 11, Trap = 12, Pickup = 13, SideDetector = 14, Wall = 15;
 
 	/// <summary>Each layer meets only these: the runner's body meets triggers and pickups, its coin
-	/// detector meets ingredients, its front and side detectors meet traps.</summary>
+	/// detector meets ingredients, its front and side detectors meet traps, and only the side ones
+	/// meet the walls.</summary>
 	public static void Layers()
 	{
-		int[][] meets = { new[] { 0, Body }, new[] { Body, Pickup }, new[] { Coin, Collect }, new[] { Detector, Trap } };
-		for (int a = 0; a <= Pickup; a++)
-			for (int b = a; b <= Pickup; b++)
+		int[][] meets = { new[] { 0, Body }, new[] { Body, Pickup }, new[] { Coin, Collect }, new[] { Detector, Trap }, new[] { SideDetector, Trap }, new[] { SideDetector, Wall } };
+		for (int a = 0; a <= Wall; a++)
+			for (int b = a; b <= Wall; b++)
 				if (System.Array.Find(meets, m => (m[0] == a && m[1] == b) || (m[0] == b && m[1] == a)) == null)
 					Physics.IgnoreLayerCollision(a, b);
 	}
@@ -39,8 +40,8 @@ public static class RoadScene
 		addOn.thisTrans = seg.transform;
 		addOn.triggerCollider = Box(seg, new Vector3(0, 2, 1), new Vector3(12, 4, 1), true);
 		Box(Make("Ground", seg.transform), new Vector3(0, -0.5f, 50), new Vector3(12, 1, 100), false);
-		Box(Make("WallL", seg.transform, -5.5f, 0, 0, Trap), new Vector3(0, 1.5f, 50), new Vector3(1, 3, 100), true);
-		Box(Make("WallR", seg.transform, 5.5f, 0, 0, Trap), new Vector3(0, 1.5f, 50), new Vector3(1, 3, 100), true);
+		Box(Make("WallL", seg.transform, -5.5f, 0, 0, Wall), new Vector3(0, 1.5f, 50), new Vector3(1, 3, 100), true);
+		Box(Make("WallR", seg.transform, 5.5f, 0, 0, Wall), new Vector3(0, 1.5f, 50), new Vector3(1, 3, 100), true);
 		addOn.Pos_Gap = Make("Pos_Gap", seg.transform, 0, 0, 100).transform;
 		addOn.Pos_PUs = Make("Pos_PUs", seg.transform, 0, 1, 50).transform;
 		addOn.streetLightGroup = Make("StreetLights", seg.transform, 6, 0, 50);

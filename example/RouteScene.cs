@@ -267,6 +267,7 @@ public static class RouteScene
 		h.hud_PauseModeLabel.transform.SetParent(pause.transform, false);
 		EscapeKeyControl pauseKey = Add<EscapeKeyControl>(h.hud_PauseButton);
 		Add<EscapeKeyBlockControl>(h.hud_PauseButton).escapeKeys = new[] { pauseKey };
+		Add<EscapeKeyControl>(pause.transform.Find("Resume").gameObject);
 		EscapeKeyBlockControl unblock = Add<EscapeKeyBlockControl>(pause.transform.Find("Resume").gameObject);
 		unblock.state = true;
 		unblock.escapeKeys = new[] { pauseKey };

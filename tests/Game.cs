@@ -83,10 +83,11 @@ public class Game : IDisposable
 	{
 		if (!PlayerCtrl.Instance || LM.levelStatus != LevelStatus.Started) return;
 		Vector3 p = PlayerCtrl.Instance.transform.position;
-		var hits = Host.ActiveObjects().Where(g => g.layer == RoadScene.Trap && g.name != "WallL" && g.name != "WallR")
+		float lane = (float)Math.Round(p.x / 3) * 3;
+		if (Math.Abs(p.x - lane) > 0.1f) return;
+		var hits = Host.ActiveObjects().Where(g => g.layer == RoadScene.Trap)
 			.Select(g => ((Collider)g.GetComponent(typeof(Collider))).bounds).Where(b => b.max.z > p.z && b.min.z < p.z + 9).ToList();
 		Func<float, bool> free = x => !hits.Any(b => Math.Abs(b.center.x - x) < 1.5f);
-		float lane = (float)Math.Round(p.x / 3) * 3;
 		if (free(lane)) return;
 		float target = new[] { -3f, 0f, 3f }.OrderBy(x => free(x) ? 0 : 1).ThenBy(x => Math.Abs(x - lane)).First();
 		if (target != lane) { Press("Horizontal", Math.Sign(target - lane)); return; }

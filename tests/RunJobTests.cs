@@ -150,4 +150,108 @@ public class RunJobTests2
 			Assert.Equal(LevelStatus.Finished, LM.levelStatus);
 		}
 	}
+
+	[Fact]
+	public void Distance_DeliversPerModeWithMarathonLegsAndEndlessBonus()
+	{
+		using (Game g = new Game(save: NoTutorials + "int\tTutorMarathon\t1\nint\tRecipeFinishedInfo0\t1\n"))
+		{
+			g.StartQuest();
+			DistanceManager d = Get<DistanceManager>();
+			int firstLeg = d.tarDis;
+			Assert.Equal("Order 1/3", Text("UI/GameHUD/hud_OrderIndexLabel"));
+			for (int i = 0; i < 400 && d.curDis < firstLeg; i++) g.Play(0.5f);
+			Assert.Equal("Order 2/3", Text("UI/GameHUD/hud_OrderIndexLabel"));
+			Assert.Equal(firstLeg + d.tarDis, d.tarTotalDis);
+			Assert.Equal(d.curDis + "m", Text("UI/GameHUD/hud_TotalDisLabelObj/hud_TotalDisLabel"));
+			Assert.True(Time.timeScale > 1);
+			for (int i = 0; i < 800 && LM.levelStatus != LevelStatus.Finished; i++) g.Play(0.5f);
+			Assert.True(LM.isLevelSuccess);
+			Assert.Equal(d.tarTotalDis, d.curDis);
+		}
+		using (Game g = new Game(save: NoTutorials + "int\tTutorEndless\t1\nint\tRecipeFinishedInfo0\t2\n"))
+		{
+			g.StartQuest();
+			DistanceManager d = Get<DistanceManager>();
+			int firstLeg = d.tarDis;
+			for (int i = 0; i < 400 && d.curDis < firstLeg; i++) g.Play(0.5f);
+			Assert.Equal("+10%", Text("UI/GameHUD/hud_RequestResultGroup/hud_RequestResultReward"));
+			Assert.Equal("Order 2", Text("UI/GameHUD/hud_OrderIndexLabel"));
+			Assert.Equal("Time +" + (int)(d.tarDis * 0.145f) + "s", Text("UI/GameHUD/hud_NextOrderGroup/hud_NextOrderTime"));
+			Assert.Equal(LevelStatus.Started, LM.levelStatus);
+		}
+	}
+
+	[Fact]
+	public void Timer_HurriesUnderTenSecondsAndTimesUpPerMode()
+	{
+		using (Game g = new Game(save: NoTutorials))
+		{
+			g.StartQuest();
+			int left = Get<TimeManager>().GetTimeLeft();
+			g.Play(left - 8, false);
+			Assert.True(Shown("UI/GameHUD/hud_HurryUpLabel"));
+			g.Play(10, false);
+			Assert.Equal("00:00", Text("UI/GameHUD/hud_LifeTimerGroup/hud_LifeTimerLabel"));
+			Assert.Equal("Time's up!", Text("UI/GameHUD/hud_FinishedLabel"));
+			Assert.False(LM.isLevelSuccess);
+		}
+		using (Game g = new Game(save: NoTutorials + "int\tTutorEndless\t1\nint\tRecipeFinishedInfo0\t2\n"))
+		{
+			g.StartQuest();
+			g.Play(Get<TimeManager>().GetTimeLeft() + 2, false);
+			Assert.Equal(LevelStatus.Finished, LM.levelStatus);
+			Assert.True(LM.isLevelSuccess);
+		}
+	}
+
+	[Fact]
+	public void Pause_ByButtonOrBackgroundAndResume()
+	{
+		using (Game g = new Game(save: NoTutorials))
+		{
+			g.StartQuest();
+			g.Wait(2);
+			g.Do("pause");
+			Assert.Equal(LevelStatus.Paused, LM.levelStatus);
+			Assert.True(Shown("UI/Popups/Pause"));
+			float z = P.transform.position.z;
+			g.Wait(1);
+			Assert.Equal(z, P.transform.position.z);
+			g.Click("UI/Popups/Pause/Resume");
+			g.Wait(1);
+			Assert.Equal(LevelStatus.Started, LM.levelStatus);
+			Assert.True(P.transform.position.z > z);
+			g.Do("background");
+			Assert.Equal(LevelStatus.Paused, LM.levelStatus);
+			g.Do("foreground", "back");
+			Assert.Equal(LevelStatus.Started, LM.levelStatus);
+		}
+	}
+
+	[Fact]
+	public void Revive_PastHundredMetresForGoldContinuesTheRun()
+	{
+		using (Game g = new Game(save: NoTutorials + "int\tTutorYOLO\t1\nint\tRecipeFinishedInfo0\t3\nint\tHardCurrency\t10\n"))
+		{
+			g.StartQuest();
+			DistanceManager d = Get<DistanceManager>();
+			for (int i = 0; i < 100 && d.curDis <= 100; i++) g.Play(0.5f);
+			Assert.True(RunIntoTrap(g));
+			g.Wait(3);
+			Assert.True(Shown("UI/Popups/Revive"));
+			Assert.Equal("2", Text("UI/Popups/Revive/menu_ReviveNumLabel"));
+			Assert.Equal((500 - d.curDis) + "m", Text("UI/Popups/Revive/menu_ReviveDisLeftNumLabel"));
+			g.Click("UI/Popups/Revive/Revive");
+			Assert.Equal(LevelStatus.Started, LM.levelStatus);
+			Assert.Equal(8, Data.hardCurrency);
+			g.output.GetStringBuilder().Clear();
+			Assert.True(RunIntoTrap(g));
+			g.Wait(3);
+			Assert.Equal("4", Text("UI/Popups/Revive/menu_ReviveNumLabel"));
+			g.Click("UI/Popups/Revive/NoThanks");
+			g.Wait(1);
+			Assert.True(Shown("UI/ResultMenu"));
+		}
+	}
 }
