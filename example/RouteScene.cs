@@ -307,7 +307,7 @@ public static class RouteScene
 		Popup(result.trigger_RateGameMenu, "RateGame", "Rate:RateGame,ShowResultButton", "Never:NeverRateGame,ShowResultButton", "Later:ShowResultButton");
 		GameObject resultButtons = Panel("Buttons", resultMenu.transform, false);
 		Tween(result.trigger_ResultMenuButton, resultButtons);
-		Btn(resultButtons.transform, "Back", "GoToMainMenu");
+		Closes(Btn(resultButtons.transform, "Back", "GoToMainMenu"), resultButtons);
 		Btn(resultButtons.transform, "Share", "Share_Result");
 
 		// Warnings, store, challenge and power-up HUD.

@@ -36,6 +36,13 @@ public class Game : IDisposable
 	public void Wait(float seconds) { Program.Frames((int)Math.Round(seconds / Program.FrameTime)); }
 	public void Do(params string[] commands) { foreach (string c in commands) Assert.True(Program.Run(c), c); }
 	public void Click(string path, string method = "OnClick") { Assert.NotNull(GameObject.Find(path)); Do("click " + path + " " + method); }
+	/// <summary>Runs until the object shows, for at most the given seconds.</summary>
+	public void WaitFor(string path, float seconds = 15)
+	{
+		for (int i = 0; i < seconds * 60 && !Shown(path); i++) Program.Frames(1);
+		Assert.True(Shown(path), path);
+	}
+
 	public static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 	public static bool Shown(string path) { return GameObject.Find(path) != null; }
 	public string Screen(string word = null) { return Program.Show(word); }
