@@ -63,6 +63,12 @@ public static class Program
 				else target.SendMessage(p[2]);
 				Frames(1);
 				return true;
+			case "drag":
+				GameObject slider = GameObject.Find(p[1]);
+				if (slider == null) { Console.WriteLine("no active object " + p[1]); return true; }
+				slider.GetComponent<UISlider>().value = float.Parse(p[2], CultureInfo.InvariantCulture);
+				Frames(1);
+				return true;
 			case "left": Hold("Horizontal", -1); return true;
 			case "right": Hold("Horizontal", 1); return true;
 			case "jump": Hold("Vertical", 1); return true;

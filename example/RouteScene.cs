@@ -11,7 +11,7 @@ using static SceneKit;
 public static class RouteScene
 {
 	static GameObject levelManagerObj;
-	static Transform ui, triggers, popups;
+	static Transform ui, triggers, popups, references;
 
 	public static void Build()
 	{
@@ -143,10 +143,11 @@ public static class RouteScene
 		return trigger;
 	}
 
-	/// <summary>A hidden reference label whose localized text the scripts append to others.</summary>
+	/// <summary>A hidden reference label whose localized text the scripts append to others; it stays
+	/// active so that it follows the language.</summary>
 	static UILabel RefLabel(string name, Transform parent, string key)
 	{
-		UILabel label = Make<UILabel>(name, parent);
+		UILabel label = Make<UILabel>(name, references.Find(parent.name) ?? Make(parent.name, references).transform);
 		label.enabled = false;
 		Add<UILocalize>(label.gameObject).key = key;
 		return label;
@@ -163,6 +164,7 @@ public static class RouteScene
 		ui = Make("UI", null).transform;
 		triggers = Make("Triggers", ui).transform;
 		popups = Make("Popups", ui).transform;
+		references = Make("References", ui).transform;
 		Transform hud = Make("HUD", ui).transform;
 		GameObject mainMenu = Panel("MainMenu", ui, true);
 		GameObject gameHud = Panel("GameHUD", ui, false);

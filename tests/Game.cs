@@ -51,6 +51,7 @@ public class Game : IDisposable
 	public void StartQuest(string booster = "NoBooster")
 	{
 		if (Shown("UI/Popups/Welcome")) Click("UI/Popups/Welcome/OK");
+		if (!Shown("UI/MainMenu/orderGroup")) Click("UI/MainMenu/PhoneButton");
 		Click("UI/MainMenu/orderGroup/QuestCard", "CheckQuestOrderStatus");
 		Wait(0.5f);
 		if (Shown("UI/Popups/TutorBoosterMenu")) Click("UI/Popups/TutorBoosterMenu/OK");
