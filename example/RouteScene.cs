@@ -18,15 +18,16 @@ public static class RouteScene
 		shared.Clear();
 		RoadScene.Layers();
 
-		GameObject cam = Make("MainCamera", null, 4, 1.5f, -0.4f);
+		GameObject rig = Make("CameraRig", null, 4, 1.5f, -0.4f);
+		GameObject cam = Make("MainCamera", rig.transform);
 		cam.tag = "MainCamera";
 		Camera mainCam = Add<Camera>(cam);
 		MainCamera mainCamera = Add<MainCamera>(cam);
-		mainCamera.posTrans = cam.transform;
+		mainCamera.posTrans = rig.transform;
 		Camera uiCam = Make<Camera>("UICamera", null);
 		UICamera uiCamera = Add<UICamera>(uiCam.gameObject);
 		Camera hudCam = Make<Camera>("HUDCamera", null, 0, 0, -10);
-		GameObject[] rightCams = { Make<Camera>("MainCamera_R", cam.transform).gameObject, Make<Camera>("UICamera_R", uiCam.transform).gameObject };
+		GameObject[] rightCams = { Make<Camera>("MainCamera_R", rig.transform).gameObject, Make<Camera>("UICamera_R", uiCam.transform).gameObject };
 		foreach (GameObject right in rightCams) right.SetActive(false);
 		Light sun = Make<Light>("Sun", null, 0, 20, 0);
 		Make<SkyControl>("Sky", null);

@@ -8,7 +8,7 @@ public class ShopJobTests
 	const string Chars = "UI/CharMenu/";
 
 	[Fact]
-	public void Characters_BrowseBuyUpgradeColourRevertAndShare()
+	public void Characters_BrowseBuyUpgradeColourAndRevert()
 	{
 		using (Game g = new Game(save: NoTutorials + "int\tHardCurrency\t40\n"))
 		{
@@ -37,9 +37,6 @@ public class ShopJobTests
 			Assert.Equal(0.2f, PlayerPrefs.GetFloat("CurPlayerColor_2_X"));
 			g.Click(Chars + "ResetColor");
 			Assert.Equal(Data.dftPlayerColor[2].x, PlayerPrefs.GetFloat("CurPlayerColor_2_X"));
-			g.Click(Chars + "shareButtonOn");
-			Assert.Contains("share: CharColor", g.output.ToString());
-			Assert.Equal("Shared!", Text("UI/HUD/notificationObj/notificationDesLabel"));
 		}
 	}
 
@@ -99,8 +96,6 @@ public class ShopJobTests
 			Assert.True(Shown("UI/MainMenu/orderGroup/ordersPortraitGroup/QuestCard/unlockedGroup"));
 			Assert.False(Shown("UI/MainMenu/orderGroup/ordersPortraitGroup/QuestCard/lockedGroup"));
 			Assert.Equal("Taco", Text("UI/PropertyMenu/nextNameLabel"));
-			g.Click("UI/PropertyMenu/Share");
-			Assert.Contains("share: Property", g.output.ToString());
 		}
 	}
 

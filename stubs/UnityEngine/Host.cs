@@ -27,6 +27,7 @@ namespace UnityEngine
 		/// <summary>Forgets every object and all engine state, for a fresh start in the same process.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in roots.ToArray()) DestroyNow(go);
 			roots.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear();
 			pendingScene = null; quitRequested = false; Time.Reset(); Input.Clear();
 			Physics.Reset(); AudioListener.volume = 1;
