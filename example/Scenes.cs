@@ -35,7 +35,7 @@ public static class Scenes
 		AudioSource music = Add<AudioSource>(bgm);
 		music.clip = new AudioClip("BGM_Idle");
 		Add<BGM>(bgm).fb = music;
-		Clip(bgm, "BGMStart", 1.5f, 1.5f, "StartBGM");
+		Clip(bgm, "BGMStart", 0.5f, 0.5f, "StartBGM");
 
 		GameObject loading = Make("LoadingScreen", null);
 		LoadingManager loadingManager = Add<LoadingManager>(loading);
@@ -44,7 +44,7 @@ public static class Scenes
 		Make<SpriteSpinAnim>("Spinner", loading.transform);
 		Make<UILabel>("Title", loading.transform).text = "Loading";
 		Add<TeamLogoSFXControl>(loading).teamLogoAudio = Make<AudioSource>("LogoSound", loading.transform);
-		Clip(loading, "Logo", 3, 0.5f, "PlayTeamLogoSFX", 3, "LoadLevel");
+		Clip(loading, "Logo", 3.5f, 0.3f, "PlayTeamLogoSFX", 3.5f, "LoadLevel");
 	}
 
 	public static IEnumerable<UILabel> ActiveLabels()

@@ -17,6 +17,7 @@ public class JobTests
 			Assert.True(GameObject.Find("LoadingScreen/LogoSound").GetComponent<AudioSource>().isPlaying);
 			g.Wait(3);
 			Assert.True(GameObject.Find("BGM").GetComponent<AudioSource>().isPlaying);
+			Assert.True(Get<GuiManager>().SettingMenu.mainMenu_BGMOn.activeSelf);
 			Assert.Equal("0", Text("UI/HUD/hud_CoinLabel"));
 			Assert.Equal("0", Text("UI/HUD/hud_GoldLabel"));
 			Assert.Equal("Hot Dog", Text(Quest + "nameLabel"));
