@@ -33,10 +33,9 @@ namespace UnityEngine
 		public float pitch = 1;
 		public bool ignoreListenerVolume;
 		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip oneShot) { lastOneShot = oneShot; }
+		public void PlayOneShot(AudioClip oneShot) { }
 	}
 
 	public class Animator : Behaviour
@@ -56,9 +55,6 @@ namespace UnityEngine
 		public void SetFloat(int id, float value) { parameters[id] = value; }
 		public void SetInteger(int id, int value) { parameters[id] = value; }
 		public void SetTrigger(int id) { parameters[id] = true; }
-		public bool GetBool(string name) { return parameters.TryGetValue(StringToHash(name), out object v) && v is bool b && b; }
-		public float GetFloat(string name) { return parameters.TryGetValue(StringToHash(name), out object v) && v is float f ? f : 0; }
-		public int GetInteger(string name) { return parameters.TryGetValue(StringToHash(name), out object v) && v is int i ? i : 0; }
 		internal override void ResetCopy() { base.ResetCopy(); parameters = new Dictionary<int, object>(); }
 	}
 
@@ -111,7 +107,6 @@ namespace UnityEngine
 		public float lifetime = 1;
 		float aliveUntil = -1;
 		Color startColorField = Color.white;
-		public int emitCount { get; private set; }
 
 		public struct MainModule
 		{
@@ -121,7 +116,7 @@ namespace UnityEngine
 		}
 
 		public MainModule main { get { return new MainModule(this); } }
-		public void Emit(int count) { emitCount += count; aliveUntil = Time.time + lifetime; }
+		public void Emit(int count) { aliveUntil = Time.time + lifetime; }
 		public void Play() { aliveUntil = Time.time + lifetime; }
 		public void Clear() { aliveUntil = -1; }
 		public bool IsAlive() { return Time.time < aliveUntil; }
@@ -309,7 +304,6 @@ namespace UnityEngine
 	{
 		public LightShadows shadows = LightShadows.Soft;
 		public Color color = Color.white;
-		public float intensity = 1;
 	}
 
 	public static class Gizmos

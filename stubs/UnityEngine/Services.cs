@@ -28,7 +28,7 @@ namespace UnityEngine
 
 	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None, Escape = 27, Return = 13, JoystickButton0 = 330, JoystickButton1 = 331 }
+	public enum KeyCode { None, JoystickButton0 = 330, JoystickButton1 = 331 }
 
 	public struct Touch
 	{
@@ -129,7 +129,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 }
