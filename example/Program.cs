@@ -102,6 +102,26 @@ public static class Program
 		}
 	}
 
+	/// <summary>The traps, pickups and ingredients on the road in the next 40 m: distance, kind and lane.</summary>
+	static IEnumerable<string> Ahead(Vector3 runner)
+	{
+		return Host.ActiveObjects()
+			.Where(go => go.transform.parent != null && go.transform.parent.parent != null && go.transform.parent.parent.name == "Pools" && !go.name.StartsWith("Free") && !go.name.StartsWith("Efx"))
+			.Where(go => go.transform.position.z > runner.z - 1 && go.transform.position.z < runner.z + 40)
+			.OrderBy(go => go.transform.position.z)
+			.Select(go => (int)(go.transform.position.z - runner.z) + "m " + Kind(go) + " " + go.transform.position.x.ToString("0", CultureInfo.InvariantCulture));
+	}
+
+	static string Kind(GameObject go)
+	{
+		string kind = go.transform.parent.name.TrimEnd('_');
+		if (kind.Contains("Ingredient")) return "ingredient";
+		Transform hit = go.transform.Find("Hit") ?? go.transform.Find("Barrier/Hit");
+		if (hit == null) return kind;
+		Bounds b = ((Collider)hit.GetComponent(typeof(Collider))).bounds;
+		return kind + (b.min.y > 0.5f ? "(slide)" : b.max.y < 1 ? "(jump)" : "");
+	}
+
 	/// <summary>What the screen shows: the runner and level status, then every active label.</summary>
 	public static string Show(string word)
 	{
@@ -111,6 +131,7 @@ public static class Program
 			Vector3 pos = PlayerCtrl.Instance.transform.position;
 			LevelManager lm = (LevelManager)GameObject.Find("LevelManager").GetComponent(typeof(LevelManager));
 			lines.Add("runner " + pos.x.ToString("0.0", CultureInfo.InvariantCulture) + " " + pos.y.ToString("0.0", CultureInfo.InvariantCulture) + " " + pos.z.ToString("0.0", CultureInfo.InvariantCulture) + " " + lm.levelStatus);
+			lines.Add("ahead: " + string.Join(", ", Ahead(pos)));
 		}
 		foreach (UILabel label in Scenes.ActiveLabels())
 			if (word == null || label.name.Contains(word))
