@@ -225,16 +225,14 @@ namespace UnityEngine
 		internal static void Simulate()
 		{
 			colliders.RemoveAll(c => c.destroyed);
-			List<Collider> live = colliders.Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
-			var bodies = live.Select(c => (c, body: BodyOf(c))).Where(x => x.body != null).ToList();
+			var live = colliders.Where(c => c.enabled && c.gameObject.activeInHierarchy).Select(c => (c, body: BodyOf(c))).ToList();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-			foreach (var (a, aBody) in bodies)
+			foreach (var (a, aBody) in live.Where(x => x.body != null))
 			{
 				Bounds ab = a.bounds;
-				foreach (Collider b in live)
+				foreach (var (b, bBody) in live)
 				{
 					if (a == b || (!a.isTrigger && !b.isTrigger) || Ignored(a.gameObject.layer, b.gameObject.layer)) continue;
-					GameObject bBody = BodyOf(b);
 					if (bBody == aBody || (bBody != null && b.id < a.id)) continue;
 					if (ab.Intersects(b.bounds)) now.Add(a.id < b.id ? (a, b) : (b, a));
 				}
