@@ -78,10 +78,12 @@ public class Game : IDisposable
 	/// <summary>Runs like a player: closes tutorial popups and steers around the traps ahead.</summary>
 	public void Play(float seconds, bool dodge = true)
 	{
+		string[] tutors = { "TutorControlLR", "TutorControlUD", "TutorIGHUD", "TutorRush", "TutorPUs", "TutorMarathon", "TutorEndless", "TutorYOLO", "TutorCrazy" };
+		Transform popups = GameObject.Find("UI/Popups").transform;
 		for (int frame = 0; frame < seconds / Program.FrameTime; frame++)
 		{
-			foreach (string popup in new[] { "TutorControlLR", "TutorControlUD", "TutorIGHUD", "TutorRush", "TutorPUs", "TutorMarathon", "TutorEndless", "TutorYOLO", "TutorCrazy" })
-				if (Shown("UI/Popups/" + popup)) Click("UI/Popups/" + popup + "/OK");
+			foreach (string popup in tutors)
+				if (popups.Find(popup).gameObject.activeSelf) Click("UI/Popups/" + popup + "/OK");
 			if (dodge && frame % 6 == 0) Dodge();
 			Program.Frames(1);
 		}
