@@ -250,9 +250,7 @@ namespace UnityEngine
 			if (!(comp is Transform)) comp.gameObject.components.Remove(comp);
 		}
 
-		internal static Object Instantiate(Object original) { return Instantiate(original, Vector3.zero, Quaternion.identity, false); }
-
-		internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation, bool place)
+		internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -261,11 +259,8 @@ namespace UnityEngine
 				if (o is Component c && !(c is Transform)) RemapFields(c, map, typeof(Component));
 			copy.name = source.name + "(Clone)";
 			roots.Add(copy);
-			if (place)
-			{
-				copy.transform.localPosition = position;
-				copy.transform.localRotation = rotation;
-			}
+			copy.transform.localPosition = position;
+			copy.transform.localRotation = rotation;
 			Refresh(copy);
 			return (Object)map[original];
 		}

@@ -34,13 +34,10 @@ namespace UnityEngine
 			GameObject go = o as GameObject ?? ((Component)o).gameObject;
 			go.transform.root.gameObject.keepOnLoad = true;
 		}
-		public static Object Instantiate(Object original) { return Host.Instantiate(original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object copy = Host.Instantiate(original, position, rotation, true);
-			return copy;
+			return Host.Instantiate(original, position, rotation);
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Instantiate(original); }
 	}
 
 	public sealed class GameObject : Object
@@ -53,7 +50,6 @@ namespace UnityEngine
 		public int layer;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool addToScene)
 		{
