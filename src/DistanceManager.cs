@@ -24,7 +24,6 @@ public class DistanceManager : MonoBehaviour
 	public int tarTotalDis;
 	
 	private int finishDis;
-	private bool isProgressive;
 	private int diffStep;
 	private int nextDiffDis;
 	
@@ -63,10 +62,8 @@ public class DistanceManager : MonoBehaviour
 	/// Arcade and Marathon speed up at fixed steps of the order distance (stepRate of it); the other
 	/// modes speed up steadily every 100 m.
 	/// </summary>
-	public virtual void SetDiffcultCheckInfo(bool t_IsProgressive, float stepRate, string orderIndexText)
+	public virtual void SetDiffcultCheckInfo(bool isProgressive, float stepRate, string orderIndexText)
 	{
-		isProgressive = t_IsProgressive;
-		
 		if(isProgressive)
 			diffStep = 100;
 		else
