@@ -75,6 +75,18 @@ public class Game : IDisposable
 		Assert.Fail("no " + mode + " order");
 	}
 
+	/// <summary>Places a power-up pickup where the runner stands, as the road does ahead of it.</summary>
+	public static void PlacePickup(PowerUPsType type)
+	{
+		PoolManager.Instance.Spawn(PoolManager.Instance.pusArr[(int)type], PlayerCtrl.Instance.transform.position + new Vector3(0, 1, 0), false);
+	}
+
+	/// <summary>Runs without dodging until the run ends, for at most a minute.</summary>
+	public void RunUntilFinished()
+	{
+		for (int i = 0; i < 3600 && LM.levelStatus != LevelStatus.Finished; i++) Play(1 / 60f, false);
+	}
+
 	/// <summary>Runs like a player: closes tutorial popups and steers around the traps ahead.</summary>
 	public void Play(float seconds, bool dodge = true)
 	{

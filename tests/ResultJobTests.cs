@@ -15,7 +15,7 @@ public class ResultJobTests
 		for (int i = 0; i < 200 && d.curDis < metres; i++) g.Play(0.5f);
 		Assert.True(d.curDis >= metres, "ran " + d.curDis);
 		g.output.GetStringBuilder().Clear();
-		for (int i = 0; i < 3600 && LM.levelStatus != LevelStatus.Finished; i++) g.Play(1 / 60f, false);
+		g.RunUntilFinished();
 		Assert.Equal(LevelStatus.Finished, LM.levelStatus);
 	}
 
@@ -68,7 +68,7 @@ public class ResultJobTests
 			int[] pickups = { 0, 1, 2, 3, 4, 5, 7, 1, 1 };
 			for (int i = 0; i < (type == 7 ? 3 : 1) && type != 8; i++)
 			{
-				PoolManager.Instance.Spawn(PoolManager.Instance.pusArr[pickups[type]], PlayerCtrl.Instance.transform.position + new Vector3(0, 1, 0), false);
+				PlacePickup((PowerUPsType)pickups[type]);
 				g.Wait(0.2f);
 			}
 			for (int i = 0; i < (type == 8 ? 500 : 0); i++) PlayerCtrl.Instance.GetCollectObj(0);

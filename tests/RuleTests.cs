@@ -160,7 +160,7 @@ public class RuleTests
 		{
 			Order(g, 0, false);
 			g.Wait(1.8f);
-			PoolManager.Instance.Spawn(PoolManager.Instance.pusArr[(int)PowerUPsType.Fever], P.transform.position + new Vector3(0, 1, 0), false);
+			PlacePickup(PowerUPsType.Fever);
 			g.Wait(0.5f);
 			Assert.Equal(LevelStatus.Fever, LM.levelStatus);
 			g.Do("jump", "wait 0.45", "jump");

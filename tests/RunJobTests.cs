@@ -58,7 +58,7 @@ public class RunJobTests2
 
 	static void PickUp(Game g, PowerUPsType type)
 	{
-		PoolManager.Instance.Spawn(PoolManager.Instance.pusArr[(int)type], P.transform.position + new Vector3(0, 1, 0), false);
+		PlacePickup(type);
 		g.Wait(0.3f);
 		g.Play(0.05f);
 	}
@@ -73,7 +73,7 @@ public class RunJobTests2
 			string time = Text("UI/GameHUD/hud_LifeTimerGroup/hud_LifeTimerLabel");
 			PickUp(g, PowerUPsType.ExtraTime);
 			Assert.Equal("+10s", Text("UI/GameHUD/hud_BonusTimeLabelObj/hud_BonusTimeLabel"));
-			PoolManager.Instance.Spawn(PoolManager.Instance.pusArr[(int)PowerUPsType.Magnet], P.transform.position + new Vector3(0, 1, 0), false);
+			PlacePickup(PowerUPsType.Magnet);
 			g.Wait(0.3f);
 			Assert.True(Shown("UI/Popups/TutorPUs"));
 			Assert.Equal(LevelStatus.Paused, LM.levelStatus);

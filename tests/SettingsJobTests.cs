@@ -84,7 +84,7 @@ public class SettingsJobTests
 			g.Click("UI/PropertyMenu/Share");
 			g.Click("UI/PropertyMenu/Back");
 			g.StartQuest();
-			for (int i = 0; i < 3600 && LM.levelStatus != LevelStatus.Finished; i++) g.Play(1 / 60f, false);
+			g.RunUntilFinished();
 			g.WaitFor("UI/ResultMenu/Buttons");
 			g.Click("UI/ResultMenu/Buttons/Share");
 			Assert.Contains("share: CharColor", g.output.ToString());
