@@ -121,13 +121,13 @@ public static class RoadScene
 		switch (kind % 9)
 		{
 			case 0:
-				Box(go, new Vector3(0, 1, -30), new Vector3(2.4f, 4, 2), true);
+				Box(go, new Vector3(0, 1, -15), new Vector3(2.4f, 4, 2), true);
 				go.layer = Pickup;
 				MovingVehicle_Trigger trigger = Add<MovingVehicle_Trigger>(go);
 				GameObject car = Make("Car", t);
 				MovingVehicle_Control control = Add<MovingVehicle_Control>(car);
-				control.tarTrans = car.transform;
-				control.tarObj = car;
+				control.tarTrans = t;
+				control.tarObj = go;
 				control.rigid = Add<Rigidbody>(car);
 				control.enabled = false;
 				GameObject carHit = Make("Collider", car.transform, 0, 0, 0, Trap);

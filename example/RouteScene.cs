@@ -29,6 +29,7 @@ public static class RouteScene
 		Camera hudCam = Make<Camera>("HUDCamera", null, 0, 0, -10);
 		GameObject[] rightCams = { Make<Camera>("MainCamera_R", rig.transform).gameObject, Make<Camera>("UICamera_R", uiCam.transform).gameObject };
 		foreach (GameObject right in rightCams) right.SetActive(false);
+		uiCam.cullingMask = hudCam.cullingMask = rightCams[1].GetComponent<Camera>().cullingMask = 1 << 5; // the UI layer
 		Light sun = Make<Light>("Sun", null, 0, 20, 0);
 		Make<SkyControl>("Sky", null);
 		Make<TunnelLightPosFix>("TunnelLight", null, 0, 5, 300);

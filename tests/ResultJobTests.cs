@@ -102,7 +102,9 @@ public class ResultJobTests
 			}
 			Assert.True(Shown("UI/MainMenu/phoneCrackedMenu"));
 			Assert.False(Shown("UI/MainMenu/orderGroup"));
-			Assert.StartsWith("CrackedTutor_", GameObject.Find("UI/MainMenu/phoneCrackedMenu/rebootingTutorLabel").GetComponent<UILocalize>().key);
+			string tip = GameObject.Find("UI/MainMenu/phoneCrackedMenu/rebootingTutorLabel").GetComponent<UILocalize>().key;
+			Assert.StartsWith("CrackedTutor_", tip);
+			Assert.Equal(Localization.Get(tip), Text("UI/MainMenu/phoneCrackedMenu/rebootingTutorLabel"));
 			g.Click("UI/MainMenu/phoneCrackedMenu/Reboot");
 			g.Wait(1);
 			Assert.True(GameObject.Find("UI/MainMenu/phoneCrackedMenu/rebootingFillGroup/rebootingFill").GetComponent<UISprite>().fillAmount > 0.4f);

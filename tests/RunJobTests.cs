@@ -30,6 +30,31 @@ public class RunJobTests2
 	}
 
 	[Fact]
+	public void Vehicle_LeftBehindIsHiddenAndHitsOnItsNextUseAndTheFinishLineFollowsTheRunner()
+	{
+		using (Game g = new Game(save: NoTutorials))
+		{
+			g.StartQuest();
+			g.Wait(1);
+			Transform line = GameObject.Find("FinishLine").transform;
+			g.Do("jump");
+			g.Wait(0.3f);
+			Assert.True(line.position.y > 0.3f);
+			PoolManager pm = PoolManager.Instance;
+			GameObject car = pm.roadTrap_Dynamic[0].trans[0].gameObject;
+			pm.Reset();
+			pm.Spawn(pm.roadTrap_Dynamic[0], P.transform.position + new Vector3(0, 0, 25), false);
+			for (int i = 0; i < 100 && car.activeSelf; i++) g.Play(0.1f);
+			Assert.False(car.activeSelf);
+			Assert.DoesNotContain("trigger_EfxHurt", g.output.ToString());
+			pm.Reset();
+			pm.Spawn(pm.roadTrap_Dynamic[0], P.transform.position + new Vector3(0, 0, 25), false);
+			Assert.True(RunIntoTrap(g));
+			Assert.False(car.transform.Find("Car/Collider").gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
 	public void Collect_CountsFoodFillsTheBarGrowsTheBackpackAndDoubles()
 	{
 		using (Game g = new Game(save: NoTutorials))
@@ -99,7 +124,10 @@ public class RunJobTests2
 			PickUp(g, PowerUPsType.Fever);
 			Assert.Equal(LevelStatus.Fever, LM.levelStatus);
 			Assert.True(P.transform.position.y >= 99);
-			g.Play(16);
+			FeverFlatManager fever = (FeverFlatManager)GameObject.Find("FeverFlat").GetComponent(typeof(FeverFlatManager));
+			g.Play(8);
+			Assert.DoesNotContain(fever.collectFeverObjArr, c => c.gameObject.activeSelf && c.transform.position.z < Camera.main.transform.position.z);
+			g.Play(8);
 			Assert.Equal(LevelStatus.Started, LM.levelStatus);
 			Assert.True(P.transform.position.y < 10);
 			PickUp(g, PowerUPsType.RandomPUs);
@@ -226,6 +254,11 @@ public class RunJobTests2
 			Assert.Equal(LevelStatus.Paused, LM.levelStatus);
 			g.Do("foreground", "back");
 			Assert.Equal(LevelStatus.Started, LM.levelStatus);
+			for (int i = 0; i < 4; i++)
+			{
+				g.Do("back");
+				Assert.Equal(i % 2 == 0 ? LevelStatus.Paused : LevelStatus.Started, LM.levelStatus);
+			}
 		}
 	}
 

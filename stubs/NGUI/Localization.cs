@@ -62,6 +62,8 @@ public class UILocalize : MonoBehaviour
 
 	void OnEnable() { OnLocalize(); }
 
+	void Start() { OnLocalize(); }
+
 	public void OnLocalize()
 	{
 		UILabel label = GetComponent<UILabel>();

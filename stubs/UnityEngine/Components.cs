@@ -252,6 +252,8 @@ namespace UnityEngine
 		static Camera cachedMain;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public float fieldOfView = 60;
+		public float farClipPlane = 1000;
+		public int cullingMask = -1;
 
 		public static Camera main
 		{
@@ -272,6 +274,12 @@ namespace UnityEngine
 		{
 			Vector3 v = Quaternion.Inverse(transform.rotation) * (position - transform.position);
 			return new Vector3(Screen.width * 0.5f + v.x * Focal / v.z, Screen.height * 0.5f + v.y * Focal / v.z, v.z);
+		}
+
+		internal bool Sees(GameObject go)
+		{
+			Vector3 p = WorldToScreenPoint(go.transform.position);
+			return (cullingMask & (1 << go.layer)) != 0 && p.z > 0 && p.z <= farClipPlane && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)

@@ -17,6 +17,7 @@ namespace UnityEngine
 		static List<Object> pendingDestroy = new List<Object>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static string pendingScene;
+		static HashSet<GameObject> seen = new HashSet<GameObject>();
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		internal static bool building;
 		internal static float levelLoadTime;
@@ -29,7 +30,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in roots.ToArray()) DestroyNow(go);
 			roots.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear();
-			pendingScene = null; quitRequested = false; Time.Reset(); Input.Clear();
+			pendingScene = null; seen.Clear(); quitRequested = false; Time.Reset(); Input.Clear();
 			Physics.Reset(); AudioListener.volume = 1;
 		}
 
@@ -61,8 +62,8 @@ namespace UnityEngine
 					object r = Call(b, "Start");
 					if (r is IEnumerator e && b is MonoBehaviour mb) StartCoroutine(mb, e, null);
 				}
-			foreach (Behaviour b in behaviours.ToArray())
-				if (b.isOn && b.started && !b.destroyed)
+			foreach (Behaviour b in behaviours.Where(x => x.isOn && x.started).ToArray())
+				if (b.isOn && !b.destroyed)
 				{
 					b.EngineUpdate();
 					Call(b, "Update");
@@ -75,12 +76,29 @@ namespace UnityEngine
 				Step(c);
 			}
 			Physics.Simulate();
+			SendVisibility();
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!c.done && c.wait is WaitForEndOfFrame) Step(c);
 			foreach (Object o in pendingDestroy.ToArray()) DestroyNow(o);
 			pendingDestroy.Clear();
 			LoadPendingScene();
 			Input.EndFrame();
+		}
+
+		/// <summary>Sends OnBecameVisible or OnBecameInvisible to an object whose position has come into the view
+		/// of an enabled camera, or has left the view of all of them.</summary>
+		static void SendVisibility()
+		{
+			Camera[] cameras = behaviours.OfType<Camera>().Where(c => c.isOn).ToArray();
+			HashSet<GameObject> now = new HashSet<GameObject>();
+			foreach (Behaviour b in behaviours.ToArray())
+				if (b is MonoBehaviour && !b.destroyed && b.gameObject.activeInHierarchy && !now.Contains(b.gameObject)
+					&& (Method(b.GetType(), "OnBecameVisible") != null || Method(b.GetType(), "OnBecameInvisible") != null)
+					&& cameras.Any(c => c.Sees(b.gameObject)))
+					now.Add(b.gameObject);
+			foreach (GameObject go in now.Except(seen).ToArray()) Send(go, "OnBecameVisible", null, false, false);
+			foreach (GameObject go in seen.Except(now).ToArray()) Send(go, "OnBecameInvisible", null, false, false);
+			seen = now;
 		}
 
 		/// <summary>Sends an engine message (such as OnApplicationPause) to every object.</summary>
