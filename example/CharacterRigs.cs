@@ -25,11 +25,12 @@ public static class CharacterRigs
 		player.charIndex = index;
 		player.animator = Add<Animator>(rig);
 
-		GameObject coin = Make("CoinDetector", rig.transform, 0, 0, 0, Coin);
+		// Flattened, so that a slide (centre y -3.2) lowers it by 0.8 and it takes the ingredients over a slide barrier.
+		GameObject coin = Make("CoinDetector", rig.transform, 0, 1, 0, Coin);
+		coin.transform.localScale = new Vector3(1, 0.25f, 1);
 		CapsuleCollider coinCollider = Add<CapsuleCollider>(coin);
-		coinCollider.center = new Vector3(0, 1, 0);
 		coinCollider.radius = 1.2f;
-		coinCollider.height = 2;
+		coinCollider.height = 9.6f;
 		coinCollider.isTrigger = true;
 		player.coinDetectorTrans = coin.transform;
 

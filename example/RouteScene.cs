@@ -198,7 +198,7 @@ public static class RouteScene
 		GameObject pusTutor = Popup(tutor.trigger_PUs, "TutorPUs", "OK:ResumeGame");
 		foreach (Component c in new Component[] { tutor.PUs_Name, tutor.PUs_Icon, tutor.PUs_Des })
 			c.transform.SetParent(pusTutor.transform, false);
-		Make<CameraTrigger>("CameraTrigger", null, 0, 0, 3).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		Box(Make<CameraTrigger>("CameraTrigger", null, 0, 0, 3).gameObject, new Vector3(0, 2, 0), new Vector3(12, 4, 1), true);
 
 		// Main menu, with the order phone.
 		GUI_MainMenu menu = gui.MainMenu = new GUI_MainMenu();

@@ -43,13 +43,15 @@ public class RunJobTests2
 			PoolManager pm = PoolManager.Instance;
 			GameObject car = pm.roadTrap_Dynamic[0].trans[0].gameObject;
 			pm.Reset();
-			pm.Spawn(pm.roadTrap_Dynamic[0], P.transform.position + new Vector3(0, 0, 25), false);
+			pm.Spawn(pm.roadTrap_Dynamic[0], P.transform.position + new Vector3(0, 0, 20), false);
 			for (int i = 0; i < 100 && car.activeSelf; i++) g.Play(0.1f);
 			Assert.False(car.activeSelf);
 			Assert.DoesNotContain("trigger_EfxHurt", g.output.ToString());
 			pm.Reset();
-			pm.Spawn(pm.roadTrap_Dynamic[0], P.transform.position + new Vector3(0, 0, 25), false);
+			float ahead = P.transform.position.z + 20;
+			pm.Spawn(pm.roadTrap_Dynamic[0], new Vector3(P.transform.position.x, 0, ahead), false);
 			Assert.True(RunIntoTrap(g));
+			Assert.True(car.transform.position.z < ahead);
 			Assert.False(car.transform.Find("Car/Collider").gameObject.activeSelf);
 		}
 	}
@@ -60,6 +62,14 @@ public class RunJobTests2
 		using (Game g = new Game(save: NoTutorials))
 		{
 			g.StartQuest();
+			g.Wait(1.5f);
+			PoolManager pm = PoolManager.Instance;
+			pm.Reset();
+			pm.roadTrap_Through.curIndex = 1;
+			pm.Spawn(pm.roadTrap_Through, P.transform.position + new Vector3(0, 0, 6), true);
+			g.Do("slide");
+			g.Wait(0.6f);
+			Assert.Equal(2, LM.GetTotalCollectIngredient());
 			g.Play(20);
 			Assert.True(LM.GetTotalCollectIngredient() > 0);
 			Assert.Equal(LM.collectedFood.ToString(), Text("UI/GameHUD/hud_CollectedFoodLabel"));

@@ -144,9 +144,10 @@ public class SettingsJobTests
 			g.StartQuest();
 			g.Wait(0.2f);
 			Assert.False(Shown("Traffic/Car0") || Shown("Traffic/Car1") || Shown("Traffic/Car2"));
-			g.Play(5);
+			g.Play(5, false);
 			Assert.NotEqual(tunnel, GameObject.Find("TunnelLight").transform.localPosition);
 			Assert.True(cam.position.z > 5);
+			Assert.Equal(0.8f * PlayerCtrl.Instance.transform.position.x, cam.position.x, 0.1f);
 		}
 	}
 }
