@@ -240,7 +240,7 @@ public static class RouteScene
 		h.hud_Ref_NextOrderSecond = RefLabel("hud_Ref_NextOrderSecond", hud, "Ref_Second");
 		Fill(h, gameHud.transform, f => trig(f) ?? (always.Contains(f.Name) ? hud : null));
 		h.hud_StartUpSpriteArr = Array(2, i => Make<UISprite>("StartUpSprite" + i, h.hud_StartUpModeGroup.transform));
-		foreach (GameObject pop in new[] { h.notificationObj, h.hud_RequestResultGroup, h.hud_BonusTimeLabelObj, h.hud_CoinX2LabelObj, h.hud_NextOrderGroup })
+		foreach (GameObject pop in new[] { h.notificationObj, h.hud_RequestResultGroup, h.hud_BonusTimeLabelObj, h.hud_CoinX2LabelObj, h.hud_NextOrderGroup, h.hud_FinishedLabel })
 		{
 			pop.SetActive(false);
 			Add<DeactiveGUI>(pop);
@@ -251,22 +251,29 @@ public static class RouteScene
 		h.hud_NextOrderTrans.SetParent(h.hud_NextOrderGroup.transform, false);
 		h.hud_NextOrderDis.transform.SetParent(h.hud_NextOrderGroup.transform, false);
 		h.hud_NextOrderTime.transform.SetParent(h.hud_NextOrderGroup.transform, false);
-		h.hud_FinishedLabel.SetActive(false);
+		h.hud_IGModeLabel.transform.SetParent(h.hud_TotalDisLabelObj.transform, false);
 		h.hud_TotalDisLabelObj.SetActive(false);
+		Add<UILabel>(h.hud_HurryUpLabel);
+		Add<UILocalize>(h.hud_HurryUpLabel).key = "HurryUp";
 		h.hud_HurryUpLabel.SetActive(false);
 		Add<StartUpLabelGroup>(h.hud_StartUpModeGroup).audioCom = Add<AudioSource>(h.hud_StartUpModeGroup);
+		Add<DeactiveGUI>(h.hud_StartUpModeGroup);
+		Clip(h.hud_StartUpModeGroup, "StartUpModeGroup", 2, 0, "PlayStartUpGroupSound", 2, "DeactiveThis");
 		h.hud_StartUpModeGroup.SetActive(false);
 		Tween(h.trigger_StartGame, gameHud);
+		Tween(h.trigger_StartGame, h.hud_PauseButton);
 		Closes(h.trigger_StartGame, mainMenu, boosterMenu, menu.orderGroup);
 		Tween(h.trigger_MainMenu, mainMenu);
-		Closes(h.trigger_MainMenu, gameHud, resultMenu, boosterMenu);
+		Closes(h.trigger_MainMenu, gameHud, resultMenu, boosterMenu, h.hud_TotalDisLabelObj);
 		Tween(h.trigger_BoosterMenu, boosterMenu);
 		Closes(h.trigger_BoosterMenu, menu.orderGroup);
 		Popup(h.trigger_dRadTrapUnlockMenu, "TrapUnlock", "OK:CheckRateGameMenu");
 		h.dRoadTrapUnlockIcon.transform.SetParent(popups.Find("TrapUnlock"), false);
 		Fps fps = Make<Fps>("Fps", hud);
 		fps.fpsLabel = Make<UILabel>("FpsLabel", fps.transform);
-		GameObject pause = Popup(h.hud_PauseButton.AddComponent<UIPlayTween>().gameObject, "Pause", "Resume:ResumeGame", "Home:GoToMainMenu", "Music:SwitchBGM", "Sound:SwitchSFX");
+		GameObject pause = Popup(h.hud_PauseButton.AddComponent<UIPlayTween>().gameObject, "Pause", "Resume:ResumeGame", "Home:GoToMainMenu");
+		Btn(pause.transform, "Music", "SwitchBGM");
+		Btn(pause.transform, "Sound", "SwitchSFX");
 		Button(h.hud_PauseButton, levelManagerObj, "PauseGame");
 		h.hud_PauseModeLabel.transform.SetParent(pause.transform, false);
 		EscapeKeyControl pauseKey = Add<EscapeKeyControl>(h.hud_PauseButton);
@@ -301,13 +308,17 @@ public static class RouteScene
 		Clip(result.menu_RankStamp, "RankStamp", 1, 0.3f, "ShowResultRank", 1, "CheckRecipeUnlockInfo");
 		result.menu_RankStamp.SetActive(false);
 		Tween(result.trigger_ResultMenu, resultMenu);
+		Closes(result.trigger_LevelFinished, h.hud_PauseButton);
 		GameObject revive = Popup(result.trigger_ReviveMenu, "Revive", "Revive:Revive", "NoThanks:ShowResultMenu");
 		foreach (Component c in new Component[] { result.menu_ReviveDesLocalize, result.menu_ReviveDisLeftNumLabel, result.menu_ReviveNumLabel })
 			c.transform.SetParent(revive.transform, false);
+		Tween(revive.transform.Find("Revive").gameObject, h.hud_PauseButton);
 		GameObject unlock = Popup(result.trigger_ModeUnlockMenu, "ModeUnlock", "OK:CheckChallenge");
 		foreach (Component c in new Component[] { result.menu_ModeUnlockFoodNameLabel, result.menu_ModeUnlockFoodIcon, result.menu_ModeUnlockModeLabel })
 			c.transform.SetParent(unlock.transform, false);
-		Popup(result.trigger_ChallengeSuccessMenu, "ChallengeSuccess", "OK:CheckDynamicRoadTrapUnlock");
+		GameObject challengeSuccess = Popup(result.trigger_ChallengeSuccessMenu, "ChallengeSuccess", "OK:CheckDynamicRoadTrapUnlock");
+		foreach (Component c in new Component[] { result.menu_ChallengeDesLabel, result.menu_ChallengeIcon })
+			c.transform.SetParent(challengeSuccess.transform, false);
 		Popup(result.trigger_RateGameMenu, "RateGame", "Rate:RateGame,ShowResultButton", "Never:NeverRateGame,ShowResultButton", "Later:ShowResultButton");
 		GameObject resultButtons = Panel("Buttons", resultMenu.transform, false);
 		Tween(result.trigger_ResultMenuButton, resultButtons);
@@ -337,6 +348,12 @@ public static class RouteScene
 			slider.onChange.Add(new EventDelegate(chars, "OnSliderChange_" + slider.name.Substring(7)));
 		Btn(charMenu.transform, "Previous", "PreviousChar");
 		Btn(charMenu.transform, "Next", "NextChar");
+		foreach (GameObject g in new[] { chars.buyButton_TrueGroup, chars.buyButton_FalseGroup })
+			g.transform.SetParent(chars.buyButton.transform, false);
+		foreach (GameObject g in new[] { chars.upgradeButton_TrueGroup, chars.upgradeButton_FalseGroup })
+			g.transform.SetParent(chars.upgradeButton.transform, false);
+		foreach (Component c in new Component[] { chars.upgradeButton.transform, chars.maxLevelObject.transform, chars.curLevelIcon })
+			c.transform.SetParent(chars.purchasedGroup.transform, false);
 		Button(chars.buyButton_TrueGroup, levelManagerObj, "PurchaseChar");
 		Button(chars.upgradeButton_TrueGroup, levelManagerObj, "UpgradeChar");
 		Button(chars.shareButtonOn, levelManagerObj, "Share_Char");
@@ -366,6 +383,8 @@ public static class RouteScene
 			OrderRandomItem card = Make<OrderRandomItem>("RandomCard" + i, menu.orderGroup.transform);
 			card.refLabel_Price = RefLabel("refLabel_Price", card.transform, "Ref_Price");
 			Fill(card, null, cardParent("RandomCard" + i));
+			card.recordLabel.transform.SetParent(card.recordGroup.transform, false);
+			card.L_recordLabel.transform.SetParent(card.L_recordGroup.transform, false);
 			return card;
 		});
 		orders.refreshButton = Btn(menu.orderGroup.transform, "RefreshButton", "BuyOrdersMenuRefresh");
@@ -385,8 +404,11 @@ public static class RouteScene
 			PUsMenuItem item = Make<PUsMenuItem>("Item" + i, pusMenu.transform);
 			item.PUsIndex = i;
 			item.refLabel_Second = RefLabel("refLabel_Second", item.transform, "Ref_Second");
-			item.priceLabelArr = new[] { Make<UILabel>("Price", item.transform) };
 			Fill(item, item.transform, f => f.Name.Contains("startBoost") ? boosterMenu.transform.Find("PowerUp" + i) ?? Make("PowerUp" + i, boosterMenu.transform).transform : null);
+			item.priceLabelArr = new[] { Make<UILabel>("Price", item.upgradeButton.transform), Make<UILabel>("Price", item.nullButton.transform) };
+			foreach (UILabel label in new[] { item.curSecLabel, item.nextSecLabel })
+				label.transform.SetParent(item.secLabelGroup.transform, false);
+			item.maxSecLabel.transform.SetParent(item.maxButton.transform, false);
 			Button(item.upgradeButton, item.gameObject, "UpgradePus");
 			return item;
 		});

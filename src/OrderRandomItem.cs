@@ -66,7 +66,9 @@ public class OrderRandomItem:MonoBehaviour
 		L_foodIcon.spriteName=RuntimeServices.op_Addition("FoodIcon_", curFoodIndex);
 		L_foodIcon.MakePixelPerfect();
 		nameLabel.key=RuntimeServices.op_Addition("FoodName_", curFoodIndex);
+		nameLabel.OnLocalize();
 		L_nameLabel.key=RuntimeServices.op_Addition("FoodName_", curFoodIndex);
+		L_nameLabel.OnLocalize();
 		typeLabelLocalize.key=RuntimeServices.op_Addition("OrderType_", curOrderType);
 		typeLabelLocalize.OnLocalize();
 		L_typeLabelLocalize.key=RuntimeServices.op_Addition("OrderType_", curOrderType);

@@ -88,6 +88,6 @@ public class RecipeMenuItem : MonoBehaviour
 		
 		maxButton.SetActive(curLevel >= maxLevel);
 		if(curLevel >= maxLevel)
-			nextPriceLabel.text = string.Empty;
+			nextPriceLabel.text = upgradePriceLabel.text = string.Empty;
 	}
 }

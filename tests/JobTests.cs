@@ -88,7 +88,10 @@ public class JobTests
 		{
 			g.StartRandom("Crazy");
 			Assert.Equal(LevelStatus.Started, LM.levelStatus);
-			Assert.Equal("Crazy", Text("UI/GameHUD/hud_IGModeLabel"));
+			Assert.Equal("Crazy", Text("UI/GameHUD/hud_TotalDisLabelObj/hud_IGModeLabel"));
+			Assert.True(GameObject.Find("UI/GameHUD/hud_StartUpModeGroup").GetComponent<AudioSource>().isPlaying);
+			g.Play(5);
+			Assert.False(Shown("UI/GameHUD/hud_StartUpModeGroup"));
 		}
 	}
 

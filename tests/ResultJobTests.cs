@@ -76,6 +76,7 @@ public class ResultJobTests
 			Assert.Equal("Challenge complete!", Text("UI/HUD/notificationObj/notificationDesLabel"));
 			LM.LevelFinished();
 			g.WaitFor("UI/Popups/ChallengeSuccess");
+			Assert.NotEqual("", Text("UI/Popups/ChallengeSuccess/menu_ChallengeDesLabel"));
 			g.Click("UI/Popups/ChallengeSuccess/OK");
 			Assert.Equal(2, Data.hardCurrency);
 			g.WaitFor("UI/ResultMenu/Buttons");

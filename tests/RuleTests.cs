@@ -315,7 +315,7 @@ public class RuleTests
 		{
 			g.Click("UI/MainMenu/CharButton");
 			g.Click("UI/CharMenu/Next");
-			g.Click("UI/CharMenu/buyButton_TrueGroup");
+			g.Click("UI/CharMenu/buyButton/buyButton_TrueGroup");
 			g.Click("UI/CharMenu/Back");
 			Get<PUsManager>().pusMenuItemArr[3].UpgradePus();
 			Get<PropertyManager>().BuyProperty();

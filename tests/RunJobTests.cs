@@ -217,6 +217,13 @@ public class RunJobTests2
 			Assert.Equal("Order 2", Text("UI/GameHUD/hud_OrderIndexLabel"));
 			Assert.Equal("Time +" + (int)(d.tarDis * 0.145f) + "s", Text("UI/GameHUD/hud_NextOrderGroup/hud_NextOrderTime"));
 			Assert.Equal(LevelStatus.Started, LM.levelStatus);
+			g.Do("pause");
+			g.Click("UI/Popups/Pause/Home");
+			g.Click("UI/MainMenu/PhoneButton");
+			g.StartRandom("Arcade");
+			g.Click("UI/BoosterMenu/NoBooster");
+			Assert.True(Shown("UI/GameHUD/hud_LifeTimerGroup"));
+			Assert.False(Shown("UI/GameHUD/hud_TotalDisLabelObj"));
 		}
 	}
 
@@ -228,11 +235,15 @@ public class RunJobTests2
 			g.StartQuest();
 			int left = Get<TimeManager>().GetTimeLeft();
 			g.Play(left - 8, false);
-			Assert.True(Shown("UI/GameHUD/hud_HurryUpLabel"));
-			g.Play(10, false);
+			Assert.Equal("Hurry up!", Text("UI/GameHUD/hud_HurryUpLabel"));
+			g.RunUntilFinished();
 			Assert.Equal("00:00", Text("UI/GameHUD/hud_LifeTimerGroup/hud_LifeTimerLabel"));
 			Assert.Equal("Time's up!", Text("UI/GameHUD/hud_FinishedLabel"));
 			Assert.False(LM.isLevelSuccess);
+			g.Do("back");
+			Assert.Equal(LevelStatus.Finished, LM.levelStatus);
+			g.Wait(2.5f);
+			Assert.False(Shown("UI/GameHUD/hud_FinishedLabel"));
 		}
 		using (Game g = new Game(save: NoTutorials + "int\tTutorEndless\t1\nint\tRecipeFinishedInfo0\t2\n"))
 		{
@@ -252,6 +263,8 @@ public class RunJobTests2
 			g.Wait(2);
 			g.Do("pause");
 			Assert.Equal(LevelStatus.Paused, LM.levelStatus);
+			g.Click("UI/Popups/Pause/Music");
+			g.Click("UI/Popups/Pause/Sound");
 			Assert.True(Shown("UI/Popups/Pause"));
 			float z = P.transform.position.z;
 			g.Wait(1);
@@ -287,6 +300,7 @@ public class RunJobTests2
 			Assert.Equal((500 - d.curDis) + "m", Text("UI/Popups/Revive/menu_ReviveDisLeftNumLabel"));
 			g.Click("UI/Popups/Revive/Revive");
 			Assert.Equal(LevelStatus.Started, LM.levelStatus);
+			Assert.True(Shown("UI/GameHUD/hud_PauseButton"));
 			Assert.Equal(8, Data.hardCurrency);
 			g.output.GetStringBuilder().Clear();
 			Assert.True(RunIntoTrap(g));

@@ -23,12 +23,14 @@ public class ShopJobTests
 			Assert.Equal(1, PlayerCtrl.Instance.charIndex);
 			g.Click("UI/MainMenu/CharButton");
 			g.Click(Chars + "Next");
-			g.Click(Chars + "buyButton_TrueGroup");
+			Assert.False(Shown(Chars + "purchasedGroup"));
+			g.Click(Chars + "buyButton/buyButton_TrueGroup");
+			Assert.False(Shown(Chars + "buyButton"));
 			Assert.Equal(30, Data.hardCurrency);
 			Assert.Equal(2, PlayerPrefs.GetInt("PlayerIndex"));
 			Assert.Equal(1, PlayerPrefs.GetInt("PlayerInfoArr2"));
 			Assert.Equal("10", Text(Chars + "charRushNumLabel"));
-			g.Click(Chars + "upgradeButton_TrueGroup");
+			g.Click(Chars + "purchasedGroup/upgradeButton/upgradeButton_TrueGroup");
 			Assert.Equal("15", Text(Chars + "charRushNumLabel"));
 			Assert.Equal(25, Data.hardCurrency);
 			g.Do("drag UI/CharMenu/slider_R 0.2");
@@ -47,12 +49,12 @@ public class ShopJobTests
 		{
 			Assert.True(Shown("UI/MainMenu/newIcon_BoosterButton"), g.Screen() + g.output);
 			g.Click("UI/MainMenu/PowerUpButton");
-			Assert.Equal("8s", Text("UI/PowerUpMenu/Item2/curSecLabel"));
+			Assert.Equal("8s", Text("UI/PowerUpMenu/Item2/secLabelGroup/curSecLabel"));
 			g.Click("UI/PowerUpMenu/Item2/upgradeButton");
 			Assert.Equal(50, Data.softCurrency);
 			Assert.Equal(2, PlayerPrefs.GetInt("PUsLevel_Index2"));
-			Assert.Equal("8.5s", Text("UI/PowerUpMenu/Item2/curSecLabel"));
-			Assert.Equal("200", Text("UI/PowerUpMenu/Item2/Price"));
+			Assert.Equal("8.5s", Text("UI/PowerUpMenu/Item2/secLabelGroup/curSecLabel"));
+			Assert.Equal("200", Text("UI/PowerUpMenu/Item2/nullButton/Price"));
 			Assert.False(Shown("UI/PowerUpMenu/Item2/upgradeButton"));
 			Assert.False(Shown("UI/MainMenu/newIcon_BoosterButton"));
 		}
@@ -60,7 +62,8 @@ public class ShopJobTests
 		{
 			Assert.Equal(18, Data.PUsTimer_Arr[2]);
 			g.Click("UI/MainMenu/PowerUpButton");
-			Assert.True(Shown("UI/PowerUpMenu/Item2/maxButton"));
+			Assert.Equal("18s", Text("UI/PowerUpMenu/Item2/maxButton/maxSecLabel"));
+			Assert.False(Shown("UI/PowerUpMenu/Item2/secLabelGroup") || Shown("UI/PowerUpMenu/Item2/nullButton"));
 		}
 	}
 
@@ -76,6 +79,12 @@ public class ShopJobTests
 			Assert.Equal("$12", Text("UI/RecipeMenu/Recipe0/curPriceLabel"));
 			Assert.Equal("$12 each", Text("UI/MainMenu/orderGroup/ordersPortraitGroup/QuestCard/label_Price"));
 			Assert.Equal(2, PlayerPrefs.GetInt("RecipeLevel0"));
+		}
+		using (Game g = new Game(save: NoTutorials + "int\tRecipeLevel0\t10\n"))
+		{
+			g.Click("UI/MainMenu/RecipeButton");
+			Assert.True(Shown("UI/RecipeMenu/Recipe0/maxButton"));
+			Assert.Equal("", Text("UI/RecipeMenu/Recipe0/upgradePriceLabel"));
 		}
 	}
 
@@ -102,7 +111,7 @@ public class ShopJobTests
 	[Fact]
 	public void RefreshOrders_CostsTwoGold()
 	{
-		using (Game g = new Game(save: NoTutorials + "int\tHardCurrency\t3\nint\tRecipeFinishedInfo0\t4\n"))
+		using (Game g = new Game(save: NoTutorials + "int\tHardCurrency\t3\nint\tRecipeFinishedInfo0\t4\nint\tPropertyLevel\t1\n"))
 		{
 			string before = Text(Card + "0/typeLabelLocalize") + Text(Card + "1/typeLabelLocalize") + Text(Card + "2/typeLabelLocalize");
 			g.Click("UI/MainMenu/orderGroup/RefreshButton");
@@ -110,6 +119,12 @@ public class ShopJobTests
 			Assert.NotEqual(before, Text(Card + "0/typeLabelLocalize") + Text(Card + "1/typeLabelLocalize") + Text(Card + "2/typeLabelLocalize"));
 			Assert.False(Shown("UI/MainMenu/orderGroup/RefreshButton"));
 			Assert.True(Shown("UI/MainMenu/orderGroup/RefreshButtonNull"));
+			for (int i = 0; i < 3; i++)
+			{
+				OrderRandomItem card = Get<OrderManager>().randomItemArr[i];
+				Assert.Equal(Localization.Get(card.nameLabel.key), Text(Card + i + "/nameLabel"));
+				Assert.Equal(card.typeLabelLocalize.key.CompareTo("OrderType_2") >= 0, Shown(Card + i + "/recordGroup/recordLabel"));
+			}
 		}
 	}
 
