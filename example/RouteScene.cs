@@ -253,6 +253,7 @@ public static class RouteScene
 		h.hud_NextOrderTime.transform.SetParent(h.hud_NextOrderGroup.transform, false);
 		h.hud_IGModeLabel.transform.SetParent(h.hud_TotalDisLabelObj.transform, false);
 		h.hud_TotalDisLabelObj.SetActive(false);
+		h.hud_HurryUpLabel.transform.SetParent(h.hud_LifeTimerGroup.transform, false);
 		Add<UILabel>(h.hud_HurryUpLabel);
 		Add<UILocalize>(h.hud_HurryUpLabel).key = "HurryUp";
 		h.hud_HurryUpLabel.SetActive(false);
@@ -317,7 +318,7 @@ public static class RouteScene
 		foreach (Component c in new Component[] { result.menu_ModeUnlockFoodNameLabel, result.menu_ModeUnlockFoodIcon, result.menu_ModeUnlockModeLabel })
 			c.transform.SetParent(unlock.transform, false);
 		GameObject challengeSuccess = Popup(result.trigger_ChallengeSuccessMenu, "ChallengeSuccess", "OK:CheckDynamicRoadTrapUnlock");
-		foreach (Component c in new Component[] { result.menu_ChallengeDesLabel, result.menu_ChallengeIcon })
+		foreach (Component c in new Component[] { result.menu_ChallengeDesLabel, result.menu_ChallengeIcon, result.menu_ChallengeTicketLabel })
 			c.transform.SetParent(challengeSuccess.transform, false);
 		Popup(result.trigger_RateGameMenu, "RateGame", "Rate:RateGame,ShowResultButton", "Never:NeverRateGame,ShowResultButton", "Later:ShowResultButton");
 		GameObject resultButtons = Panel("Buttons", resultMenu.transform, false);

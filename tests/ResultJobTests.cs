@@ -77,6 +77,7 @@ public class ResultJobTests
 			LM.LevelFinished();
 			g.WaitFor("UI/Popups/ChallengeSuccess");
 			Assert.NotEqual("", Text("UI/Popups/ChallengeSuccess/menu_ChallengeDesLabel"));
+			Assert.Equal("+2", Text("UI/Popups/ChallengeSuccess/menu_ChallengeTicketLabel"));
 			g.Click("UI/Popups/ChallengeSuccess/OK");
 			Assert.Equal(2, Data.hardCurrency);
 			g.WaitFor("UI/ResultMenu/Buttons");

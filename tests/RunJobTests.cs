@@ -230,12 +230,13 @@ public class RunJobTests2
 	[Fact]
 	public void Timer_HurriesUnderTenSecondsAndTimesUpPerMode()
 	{
-		using (Game g = new Game(save: NoTutorials))
+		using (Game g = new Game(save: NoTutorials + "int\tTutorYOLO\t1\nint\tRecipeFinishedInfo0\t3\n"))
 		{
-			g.StartQuest();
+			g.StartRandom("Arcade");
+			g.Click("UI/BoosterMenu/NoBooster");
 			int left = Get<TimeManager>().GetTimeLeft();
 			g.Play(left - 8, false);
-			Assert.Equal("Hurry up!", Text("UI/GameHUD/hud_HurryUpLabel"));
+			Assert.Equal("Hurry up!", Text("UI/GameHUD/hud_LifeTimerGroup/hud_HurryUpLabel"));
 			g.RunUntilFinished();
 			Assert.Equal("00:00", Text("UI/GameHUD/hud_LifeTimerGroup/hud_LifeTimerLabel"));
 			Assert.Equal("Time's up!", Text("UI/GameHUD/hud_FinishedLabel"));
@@ -244,6 +245,12 @@ public class RunJobTests2
 			Assert.Equal(LevelStatus.Finished, LM.levelStatus);
 			g.Wait(2.5f);
 			Assert.False(Shown("UI/GameHUD/hud_FinishedLabel"));
+			g.WaitFor("UI/ResultMenu/Buttons");
+			g.Click("UI/ResultMenu/Buttons/Back");
+			g.Click("UI/MainMenu/PhoneButton");
+			g.StartRandom("YOLO");
+			g.Click("UI/BoosterMenu/NoBooster");
+			Assert.DoesNotContain("Hurry up!", g.Screen());
 		}
 		using (Game g = new Game(save: NoTutorials + "int\tTutorEndless\t1\nint\tRecipeFinishedInfo0\t2\n"))
 		{
