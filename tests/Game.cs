@@ -28,6 +28,7 @@ public class Game : IDisposable
 
 	public const string Card = "UI/MainMenu/orderGroup/ordersPortraitGroup/RandomCard";
 	public const string NoTutorials = "int\tTutorWelcome\t1\nint\tTutorOrderMenu\t1\nint\tTutorBoosterMenu\t1\nint\tTutorControl\t1\nint\tTutorIGHUD\t1\nint\tTutorRush\t1\nstring\tNewVersion_VR\t1\n";
+	public const string Yolo = "int\tTutorYOLO\t1\nint\tRecipeFinishedInfo0\t3\n";
 
 	public static LevelManager LM { get { return (LevelManager)GameObject.Find("LevelManager").GetComponent(typeof(LevelManager)); } }
 	public static T Get<T>() where T : class { return GameObject.Find("LevelManager").GetComponent(typeof(T)) as T; }

@@ -5,8 +5,6 @@ using static Game;
 /// <summary>The result screen, challenges and the cracked phone.</summary>
 public class ResultJobTests
 {
-	const string Yolo = "int\tTutorYOLO\t1\nint\tRecipeFinishedInfo0\t3\n";
-
 	/// <summary>Runs a YOLO quest past the distance, then into a trap.</summary>
 	static void RunYolo(Game g, int metres)
 	{

@@ -167,7 +167,7 @@ public class RunJobTests2
 			Assert.True(P.transform.position.z < z);
 			Assert.Equal(LevelStatus.Started, LM.levelStatus);
 		}
-		using (Game g = new Game(save: NoTutorials + "int\tTutorYOLO\t1\nint\tRecipeFinishedInfo0\t3\n"))
+		using (Game g = new Game(save: NoTutorials + Yolo))
 		{
 			g.StartQuest();
 			Assert.True(RunIntoTrap(g));
@@ -230,7 +230,7 @@ public class RunJobTests2
 	[Fact]
 	public void Timer_HurriesUnderTenSecondsAndTimesUpPerMode()
 	{
-		using (Game g = new Game(save: NoTutorials + "int\tTutorYOLO\t1\nint\tRecipeFinishedInfo0\t3\n"))
+		using (Game g = new Game(save: NoTutorials + Yolo))
 		{
 			g.StartRandom("Arcade");
 			g.Click("UI/BoosterMenu/NoBooster");
@@ -295,7 +295,7 @@ public class RunJobTests2
 	[Fact]
 	public void Revive_PastHundredMetresForGoldContinuesTheRun()
 	{
-		using (Game g = new Game(save: NoTutorials + "int\tTutorYOLO\t1\nint\tRecipeFinishedInfo0\t3\nint\tHardCurrency\t10\n"))
+		using (Game g = new Game(save: NoTutorials + Yolo + "int\tHardCurrency\t10\n"))
 		{
 			g.StartQuest();
 			DistanceManager d = Get<DistanceManager>();

@@ -74,7 +74,7 @@ public class SettingsJobTests
 	[Fact]
 	public void Share_CharacterPropertyAndResultShowTheNotification()
 	{
-		using (Game g = new Game(save: NoTutorials + "int\tTutorYOLO\t1\nint\tRecipeFinishedInfo0\t3\n"))
+		using (Game g = new Game(save: NoTutorials + Yolo))
 		{
 			g.Click("UI/MainMenu/CharButton");
 			g.Click("UI/CharMenu/shareButtonOn");
