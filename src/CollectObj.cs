@@ -16,6 +16,7 @@ public class CollectObj : MonoBehaviour
 	Vector3 tarScreenPos;
 	
 	float t;
+	bool isCollecting;
 	
 	void Awake()
 	{
@@ -23,10 +24,13 @@ public class CollectObj : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Runs as a coroutine from the trigger; overlapping triggers each start another run.
+	/// Runs as a coroutine from the trigger; a trigger while a run goes on starts none.
 	/// </summary>
 	IEnumerator OnTriggerEnter()
 	{
+		if (isCollecting)
+			yield break;
+		isCollecting = true;
 		t = 0;
 		
 		while(true)
@@ -70,5 +74,10 @@ public class CollectObj : MonoBehaviour
 			yield return null;
 		}
 		
+	}
+	
+	void OnDisable()
+	{
+		isCollecting = false;
 	}
 }

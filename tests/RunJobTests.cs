@@ -70,6 +70,12 @@ public class RunJobTests2
 			g.Do("slide");
 			g.Wait(0.6f);
 			Assert.Equal(2, LM.GetTotalCollectIngredient());
+			pm.Reset();
+			GameObject food = pm.Spawn(pm.collectObjArr[0], P.transform.position + new Vector3(30, 0, 0), false).gameObject;
+			food.SendMessage("OnTriggerEnter");
+			food.SendMessage("OnTriggerEnter");
+			g.Wait(0.5f);
+			Assert.Equal(3, LM.GetTotalCollectIngredient());
 			g.Play(20);
 			Assert.True(LM.GetTotalCollectIngredient() > 0);
 			Assert.Equal(LM.collectedFood.ToString(), Text("UI/GameHUD/hud_CollectedFoodLabel"));
