@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -90,9 +89,9 @@ public class OrderManager:MonoBehaviour
 	/// </summary>
 	public virtual void RefreshAllOrdersPrice(object curRecipeID)
 	{
-		questItem.RefreshPrice(RuntimeServices.UnboxInt32(curRecipeID));
+		questItem.RefreshPrice((int)curRecipeID);
 		foreach(OrderRandomItem x in randomItemArr)
-			x.RefreshPrice(RuntimeServices.UnboxInt32(curRecipeID));
+			x.RefreshPrice((int)curRecipeID);
 	}
 
 	public virtual void UpdateLanguage()

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -72,9 +71,9 @@ public class OrderQuestItem:MonoBehaviour
 			if(curOrderType==-1)
 			{
 				curOrderType=0;
-				lockedFoodIcon.spriteName=RuntimeServices.op_Addition("FoodIcon_", curFoodIndex);
+				lockedFoodIcon.spriteName="FoodIcon_" + curFoodIndex;
 				lockedFoodIcon.MakePixelPerfect();
-				L_lockedFoodIcon.spriteName=RuntimeServices.op_Addition("FoodIcon_", curFoodIndex);
+				L_lockedFoodIcon.spriteName="FoodIcon_" + curFoodIndex;
 				L_lockedFoodIcon.MakePixelPerfect();
 				lockedGroup.SetActive(true);
 				L_lockedGroup.SetActive(true);
@@ -88,13 +87,13 @@ public class OrderQuestItem:MonoBehaviour
 				unlockedGroup.SetActive(true);
 				L_unlockedGroup.SetActive(true);
 			}
-			typeLabelLocalize.key=RuntimeServices.op_Addition("OrderType_", curOrderType);
-			L_typeLabelLocalize.key=RuntimeServices.op_Addition("OrderType_", curOrderType);
-			unlockInfoLabelLocalize.key=RuntimeServices.op_Addition("RankUnlockDes_", curOrderType);
-			L_unlockInfoLabelLocalize.key=RuntimeServices.op_Addition("RankUnlockDes_", curOrderType);
-			foodIcon.spriteName=RuntimeServices.op_Addition("FoodIcon_", curFoodIndex);
+			typeLabelLocalize.key="OrderType_" + curOrderType;
+			L_typeLabelLocalize.key="OrderType_" + curOrderType;
+			unlockInfoLabelLocalize.key="RankUnlockDes_" + curOrderType;
+			L_unlockInfoLabelLocalize.key="RankUnlockDes_" + curOrderType;
+			foodIcon.spriteName="FoodIcon_" + curFoodIndex;
 			foodIcon.MakePixelPerfect();
-			L_foodIcon.spriteName=RuntimeServices.op_Addition("FoodIcon_", curFoodIndex);
+			L_foodIcon.spriteName="FoodIcon_" + curFoodIndex;
 			L_foodIcon.MakePixelPerfect();
 			// Old callers are destroyed before new ones are made, so a refresh never leaves two
 			// callers stacked.
@@ -110,12 +109,12 @@ public class OrderQuestItem:MonoBehaviour
 			L_curCallerTrans.parent=L_callerScale;
 			L_curCallerTrans.localPosition=Vector3.zero;
 			L_curCallerTrans.localScale=Vector3.one;
-			nameLabel.key=RuntimeServices.op_Addition("FoodName_", curFoodIndex);
-			L_nameLabel.key=RuntimeServices.op_Addition("FoodName_", curFoodIndex);
+			nameLabel.key="FoodName_" + curFoodIndex;
+			L_nameLabel.key="FoodName_" + curFoodIndex;
 			curFoodPrice=recipeManager.foodPriceArr[curFoodIndex];
 			// Price text is "$" plus the price followed by the text of refLabel_Price; for
 			// example, price 12 with suffix " x" gives "$12 x".
-			label_Price.text=RuntimeServices.op_Addition(RuntimeServices.op_Addition("$", curFoodPrice), refLabel_Price.text);
+			label_Price.text="$" + curFoodPrice + refLabel_Price.text;
 			L_label_Price.text=label_Price.text;
 		}
 	}
@@ -133,7 +132,7 @@ public class OrderQuestItem:MonoBehaviour
 		if(curFoodIndex==id)
 		{
 			curFoodPrice=recipeManager.foodPriceArr[curFoodIndex];
-			label_Price.text=RuntimeServices.op_Addition(RuntimeServices.op_Addition("$", curFoodPrice), refLabel_Price.text);
+			label_Price.text="$" + curFoodPrice + refLabel_Price.text;
 			L_label_Price.text=label_Price.text;
 		}
 	}
@@ -168,7 +167,7 @@ public class OrderQuestItem:MonoBehaviour
 
 	public virtual void UpdateLanguage()
 	{
-		label_Price.text=RuntimeServices.op_Addition(RuntimeServices.op_Addition("$", curFoodPrice), refLabel_Price.text);
+		label_Price.text="$" + curFoodPrice + refLabel_Price.text;
 		L_label_Price.text=label_Price.text;
 	}
 

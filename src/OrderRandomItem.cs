@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -61,17 +60,17 @@ public class OrderRandomItem:MonoBehaviour
 		// to that food's finished value inclusive.
 		curFoodIndex=UnityEngine.Random.Range(0,Database.Instance.propertyLevel+1);
 		curOrderType=UnityEngine.Random.Range(0,Database.Instance.recipeFinishedInfo[curFoodIndex]+1);
-		foodIcon.spriteName=RuntimeServices.op_Addition("FoodIcon_", curFoodIndex);
+		foodIcon.spriteName="FoodIcon_" + curFoodIndex;
 		foodIcon.MakePixelPerfect();
-		L_foodIcon.spriteName=RuntimeServices.op_Addition("FoodIcon_", curFoodIndex);
+		L_foodIcon.spriteName="FoodIcon_" + curFoodIndex;
 		L_foodIcon.MakePixelPerfect();
-		nameLabel.key=RuntimeServices.op_Addition("FoodName_", curFoodIndex);
+		nameLabel.key="FoodName_" + curFoodIndex;
 		nameLabel.OnLocalize();
-		L_nameLabel.key=RuntimeServices.op_Addition("FoodName_", curFoodIndex);
+		L_nameLabel.key="FoodName_" + curFoodIndex;
 		L_nameLabel.OnLocalize();
-		typeLabelLocalize.key=RuntimeServices.op_Addition("OrderType_", curOrderType);
+		typeLabelLocalize.key="OrderType_" + curOrderType;
 		typeLabelLocalize.OnLocalize();
-		L_typeLabelLocalize.key=RuntimeServices.op_Addition("OrderType_", curOrderType);
+		L_typeLabelLocalize.key="OrderType_" + curOrderType;
 		L_typeLabelLocalize.OnLocalize();
 		fg.color=guiManager.HUD.orderModeColor[curOrderType];
 		L_fg.color=fg.color;
@@ -91,7 +90,7 @@ public class OrderRandomItem:MonoBehaviour
 		if(curOrderType>=2)
 		{
 			curRecord=Database.Instance.recipeRecord[curFoodIndex].record[curOrderType];
-			recordLabel.text=RuntimeServices.op_Addition(curRecord, "m");
+			recordLabel.text=curRecord + "m";
 			L_recordLabel.text=recordLabel.text;
 			recordGroup.SetActive(true);
 			L_recordGroup.SetActive(true);
@@ -196,7 +195,7 @@ public class OrderRandomItem:MonoBehaviour
 			// Regular and bonus labels are exclusive; the unused one is blanked.
 			if(priceMultiply==1)
 			{
-				label_RegularPrice.text=RuntimeServices.op_Addition(RuntimeServices.op_Addition("$", curFoodPrice), refLabel_Price.text);
+				label_RegularPrice.text="$" + curFoodPrice + refLabel_Price.text;
 				L_label_RegularPrice.text=label_RegularPrice.text;
 				label_BonusPrice.text=string.Empty;
 				L_label_BonusPrice.text=string.Empty;
@@ -205,7 +204,7 @@ public class OrderRandomItem:MonoBehaviour
 			{
 				label_RegularPrice.text=string.Empty;
 				L_label_RegularPrice.text=string.Empty;
-				label_BonusPrice.text=RuntimeServices.op_Addition(RuntimeServices.op_Addition("$", curFoodPrice), refLabel_Price.text);
+				label_BonusPrice.text="$" + curFoodPrice + refLabel_Price.text;
 				L_label_BonusPrice.text=label_BonusPrice.text;
 			}
 		}
@@ -222,7 +221,7 @@ public class OrderRandomItem:MonoBehaviour
 	{
 		if(priceMultiply==1)
 		{
-			label_RegularPrice.text=RuntimeServices.op_Addition(RuntimeServices.op_Addition("$", curFoodPrice), refLabel_Price.text);
+			label_RegularPrice.text="$" + curFoodPrice + refLabel_Price.text;
 			L_label_RegularPrice.text=label_RegularPrice.text;
 			label_BonusPrice.text=string.Empty;
 			L_label_BonusPrice.text=string.Empty;
@@ -231,7 +230,7 @@ public class OrderRandomItem:MonoBehaviour
 		{
 			label_RegularPrice.text=string.Empty;
 			L_label_RegularPrice.text=string.Empty;
-			label_BonusPrice.text=RuntimeServices.op_Addition(RuntimeServices.op_Addition("$", curFoodPrice), refLabel_Price.text);
+			label_BonusPrice.text="$" + curFoodPrice + refLabel_Price.text;
 			L_label_BonusPrice.text=label_BonusPrice.text;
 		}
 	}
