@@ -22,10 +22,10 @@ public class ADsManager : MonoBehaviour
 	
 	private int curRewardVideoType = -1;
 		
-	public void Init(LevelManager temp, GuiManager temp2)
+	public void Init(LevelManager levelManager, GuiManager guiManager)
 	{
-		levelManager = temp;
-		guiManager = temp2;
+		this.levelManager = levelManager;
+		this.guiManager = guiManager;
 	}
 	
 	

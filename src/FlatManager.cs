@@ -190,9 +190,9 @@ public class FlatManager : MonoBehaviour
 
         baseStreetLight.SetActive(state);
 
-        foreach (LevelAddOn LAO in levelAddOnArr)
+        foreach (LevelAddOn levelAddOn in levelAddOnArr)
         {
-            LAO.SetStreetLight(state);
+            levelAddOn.SetStreetLight(state);
         }
     }
 

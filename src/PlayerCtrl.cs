@@ -457,12 +457,12 @@ public class PlayerCtrl : MonoBehaviour
 		guiManager.HUD.hud_RushBarFilled.fillAmount = rushTimer / fullRushTimer;
 	}
 
-	public virtual void SetUpdatingStatus(bool bol)
+	public virtual void SetUpdatingStatus(bool state)
 	{
-		isUpdating = bol;
-		magnetSFX.enabled = bol;
-		skiboardSFX.enabled = bol;
-		motocycleSFX.enabled = bol;
+		isUpdating = state;
+		magnetSFX.enabled = state;
+		skiboardSFX.enabled = state;
+		motocycleSFX.enabled = state;
 	}
 
 	public virtual void Update()
