@@ -35,9 +35,8 @@ public class AudioManager : UnityEngine.MonoBehaviour
         // GuiManager must be on this object; the BGM and SFX setup reads its SettingMenu.
         InitializeBGM();
         InitializeSFX();
-        int length = sfxClipsArr.Length;
         // Clips are keyed by name; a later clip with the same name overwrites an earlier one.
-        for (int i = 0; i < length; i++) audioDic[sfxClipsArr[i].name] = sfxClipsArr[i];
+        for (int i = 0; i < sfxClipsArr.Length; i++) audioDic[sfxClipsArr[i].name] = sfxClipsArr[i];
     }
 
     public virtual void InitializeBGM()
@@ -157,7 +156,7 @@ public class AudioManager : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator RewardVideoBGMResume()
     {
         // Restores the saved SFX setting rather than forcing it on.
-        UnityEngine.AudioListener.volume = (float)Database.Instance.globalAudioVolume;
+        UnityEngine.AudioListener.volume = Database.Instance.globalAudioVolume;
         if (!this.BGM.isPlaying) yield break;
         float tempValue = 0;
         while (tempValue < 1f)
@@ -281,7 +280,7 @@ public class AudioManager : UnityEngine.MonoBehaviour
         collectFoodAudio.Play();
         // Pitch steps 1.0, 1.1 … 1.5 on quick successive pickups, then wraps to 1.
         CFPinch += 0.1f;
-        if (!(CFPinch < 1.6f)) CFPinch = 1f;
+        if (CFPinch >= 1.6f) CFPinch = 1f;
         StartCoroutine(UpdatePinchTime());
     }
 

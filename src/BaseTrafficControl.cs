@@ -17,7 +17,7 @@ public class BaseTrafficControl : UnityEngine.MonoBehaviour
     public virtual void Update()
     {
         nextTime -= UnityEngine.Time.deltaTime;
-        if (!(nextTime > 0))
+        if (nextTime <= 0)
         {
             nextTime = UnityEngine.Random.Range(1, 10);
             ShowVehicle();

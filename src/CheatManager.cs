@@ -68,7 +68,7 @@ public class CheatManager : MonoBehaviour
 	{
 		num_Float = float.Parse(number);
 		// Clamps the amount so currency never drops below zero.
-		if (!(Database.Instance.softCurrency >= num_Float))
+		if (Database.Instance.softCurrency < num_Float)
 			num_Float = Database.Instance.softCurrency;
 		
 		levelManager.UpdateSoftCurrency(-num_Float,true);

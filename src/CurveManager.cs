@@ -43,6 +43,4 @@ public class CurveManager : MonoBehaviour
 			mat.SetFloat("_CurvatureV", curveV);
 		}
 	}
-	
-	public virtual void Main(){}
 }

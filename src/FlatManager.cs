@@ -195,8 +195,4 @@ public class FlatManager : MonoBehaviour
             levelAddOn.SetStreetLight(state);
         }
     }
-
-    public void Main()
-    {
-    }
 }

@@ -21,9 +21,4 @@ public class GuiManager : MonoBehaviour
     public GUI_IAP IAP;
     public GUI_Challenge Challenge;
     public GUI_PUs PUs;
-
-	public void Main()
-	{
-	}
-
 }

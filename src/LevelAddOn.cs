@@ -27,37 +27,31 @@ public class LevelAddOn : MonoBehaviour
 
     public virtual void Awake()
     {
-        Transform helperGroup = base.transform.Find("Helpers/RoadTrapPosGroups");
+        Transform helperGroup = transform.Find("Helpers/RoadTrapPosGroups");
         int childCount = helperGroup.childCount;
         Transform[] groups = new Transform[childCount];
-        int i = 0;
-        for (; i < childCount; i++)
+        for (int i = 0; i < childCount; i++)
         {
             groups[i] = helperGroup.GetChild(i);
         }
-        int minIndex = default(int);
-        int j = default(int);
-        Transform temp = null;
         childCount--;
-        i = 0;
         // Selection sort by world z, smallest first; childCount was lowered by one so groups[j +
         // 1] stays in range. Example: z values 30, 10, 20 become 10, 20, 30.
-        for (; i < childCount; i++)
+        for (int i = 0; i < childCount; i++)
         {
-            minIndex = i;
-            j = i;
-            for (; j < childCount; j++)
+            int minIndex = i;
+            for (int j = i; j < childCount; j++)
             {
                 // Only a strictly smaller z moves the minimum, so groups with equal z keep their
                 // first-found choice.
-                if (!(groups[minIndex].position.z <= groups[j + 1].position.z))
+                if (groups[minIndex].position.z > groups[j + 1].position.z)
                 {
                     minIndex = j + 1;
                 }
             }
             if (minIndex != i)
             {
-                temp = groups[minIndex];
+                Transform temp = groups[minIndex];
                 groups[minIndex] = groups[i];
                 groups[i] = temp;
             }
@@ -65,21 +59,19 @@ public class LevelAddOn : MonoBehaviour
         // Restores the real group count after the sort used count minus one.
         childCount++;
         roadTrapPosGroups = new RoadTrapPosGroup[childCount];
-        i = 0;
-        for (; i < childCount; i++)
+        for (int i = 0; i < childCount; i++)
         {
             roadTrapPosGroups[i] = (RoadTrapPosGroup)groups[i].GetComponent(typeof(RoadTrapPosGroup));
         }
-        helperGroup = base.transform.Find("Helpers/CoinPosGroups");
+        helperGroup = transform.Find("Helpers/CoinPosGroups");
         // Coin groups are optional; without them hasCoinPos stays false and coinGenerators is
         // never read.
-        if ((bool)helperGroup)
+        if (helperGroup)
         {
             hasCoinPos = true;
             childCount = helperGroup.childCount;
             coinGenerators = new RoadTrapCoinGenerator[childCount];
-            i = 0;
-            for (; i < childCount; i++)
+            for (int i = 0; i < childCount; i++)
             {
                 coinGenerators[i] = (RoadTrapCoinGenerator)helperGroup.GetChild(i).GetComponent(typeof(RoadTrapCoinGenerator));
             }
@@ -101,24 +93,18 @@ public class LevelAddOn : MonoBehaviour
     {
         // Disables the trigger first so a second entry cannot start a parallel generation.
         SetTrigger(false);
-        int i = 0;
-        RoadTrapPosGroup[] array = roadTrapPosGroups;
-        int length = array.Length;
-        while (i < length)
+        foreach (RoadTrapPosGroup roadTrapPosGroup in roadTrapPosGroups)
         {
-            array[i].GenerateRoadTraps();
+            roadTrapPosGroup.GenerateRoadTraps();
             // Waits one frame per trap group, spreading the work; coins come only after every
             // group is done.
             yield return null;
-            checked { ++i; }
         }
         if (hasCoinPos)
         {
-            int j = 0;
-            RoadTrapCoinGenerator[] array2 = coinGenerators;
-            for (int length2 = array2.Length; j < length2; j++)
+            foreach (RoadTrapCoinGenerator coinGenerator in coinGenerators)
             {
-                array2[j].GenCollectObj();
+                coinGenerator.GenCollectObj();
             }
         }
     }
@@ -146,9 +132,5 @@ public class LevelAddOn : MonoBehaviour
     public virtual void SetStreetLight(bool state)
     {
         streetLightGroup.SetActive(state);
-    }
-
-    public virtual void Main()
-    {
     }
 }

@@ -4,5 +4,5 @@ public class MovingVehicle_Collider : UnityEngine.MonoBehaviour
     /// The first trigger contact of any kind hides the collider object; MovingVehicle_Trigger
     /// switches it back on.
     /// </summary>
-    public virtual void OnTriggerEnter() => ((UnityEngine.Component)this).gameObject.SetActive(false);
+    public virtual void OnTriggerEnter() => gameObject.SetActive(false);
 }

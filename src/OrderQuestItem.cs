@@ -101,11 +101,11 @@ public class OrderQuestItem:MonoBehaviour
 				Destroy(curCallerTrans.gameObject);
 			if(L_curCallerTrans!=null)
 				Destroy(L_curCallerTrans.gameObject);
-			curCallerTrans=((Transform)(Instantiate(orderManager.s_CallerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform);
+			curCallerTrans=(Instantiate(orderManager.s_CallerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform;
 			curCallerTrans.parent=callerScale;
 			curCallerTrans.localPosition=Vector3.zero;
 			curCallerTrans.localScale=Vector3.one;
-			L_curCallerTrans=((Transform)(Instantiate(orderManager.s_CallerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform);
+			L_curCallerTrans=(Instantiate(orderManager.s_CallerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform;
 			L_curCallerTrans.parent=L_callerScale;
 			L_curCallerTrans.localPosition=Vector3.zero;
 			L_curCallerTrans.localScale=Vector3.one;

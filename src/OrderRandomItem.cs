@@ -165,13 +165,13 @@ public class OrderRandomItem:MonoBehaviour
 			Destroy(L_curCallerTrans.gameObject);
 		if(isSuperCaller==true)
 		{
-			curCallerTrans=((Transform)(Instantiate(orderManager.s_CallerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform);
-			L_curCallerTrans=((Transform)(Instantiate(orderManager.s_CallerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform);
+			curCallerTrans=(Instantiate(orderManager.s_CallerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform;
+			L_curCallerTrans=(Instantiate(orderManager.s_CallerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform;
 		}
 		else
 		{
-			curCallerTrans=((Transform)(Instantiate(orderManager.callerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform);
-			L_curCallerTrans=((Transform)(Instantiate(orderManager.callerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform);
+			curCallerTrans=(Instantiate(orderManager.callerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform;
+			L_curCallerTrans=(Instantiate(orderManager.callerPrefabs[callerIndex], Vector3.zero, Quaternion.identity) as GameObject).transform;
 		}
 		curCallerTrans.parent=callerScale;
 		curCallerTrans.localPosition=Vector3.zero;

@@ -1,7 +1,7 @@
 public class SkyControl : UnityEngine.MonoBehaviour
 {
     private UnityEngine.Transform thisTrans;
-    public virtual void Awake() => thisTrans = ((UnityEngine.Component)this).transform;
+    public virtual void Awake() => thisTrans = transform;
     /// <summary>
     /// Turns 1.5 degrees per second about local Z, so a full turn takes 240 seconds.
     /// </summary>
